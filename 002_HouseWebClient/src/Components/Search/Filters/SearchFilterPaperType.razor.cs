@@ -1,0 +1,39 @@
+using HouseWeb.Client.Content;
+using HouseWeb.Core.Domain.Models.Search;
+using Microsoft.AspNetCore.Components;
+
+namespace HouseWeb.Client.Components.Search.Filters
+{
+    public partial class SearchFilterPaperType
+    {
+        /// <summary>
+        /// The list of values available to filter by
+        /// </summary>
+        [Parameter]
+        public IList<(string Label, string Value)> Values { get; set; } = Array.Empty<(string, string)>();
+
+        /// <summary>
+        /// The event triggered when the user selects an item.
+        /// </summary>
+        [Parameter]
+        public EventCallback<SearchFilters> FiltersChanged { get; set; }
+
+        /// <summary>
+        /// Available paper type filters
+        /// </summary>
+        [Parameter]
+        public SearchFilters Filters { get; set; } = new SearchFilters();
+
+        /// <summary>
+        /// Search filter lists
+        /// </summary>
+        [Inject]
+        private IFilterStore FilterLists { get; set; } = default!;
+
+        /// <summary>
+        /// Translation content
+        /// </summary>
+        [Inject]
+        private ILanguageStore Content { get; set; } = default!;
+    }
+}
