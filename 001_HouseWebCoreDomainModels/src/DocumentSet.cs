@@ -17,5 +17,6 @@ public enum DocumentSet
     AmendmentToBill,
     Submissions,
     SubmissionsAndAdvice,
-    Hansard
+    Hansard,
+    Parliamentarians
 }

@@ -27,5 +27,6 @@ public enum DocumentType
     Privilege,
     Inquiry,
     Unknown,
-    ReserveBankOfNewZealandReport
+    ReserveBankOfNewZealandReport,
+    All
 }

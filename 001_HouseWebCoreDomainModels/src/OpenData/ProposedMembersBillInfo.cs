@@ -3,7 +3,6 @@ namespace HouseWeb.Core.Domain.Models.OpenData;
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
-using Models.Documents;
 
 public class ProposedMembersBillInfo
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Serialization;
 using System.Text.RegularExpressions;
-using HouseWeb.Core.Domain.ModelExtensions;
 using HouseWeb.Core.Domain.Models.OpenData;
 
 /// <summary>

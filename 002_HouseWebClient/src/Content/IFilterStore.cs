@@ -3,38 +3,38 @@ using System.Threading.Tasks;
 namespace HouseWeb.Client.Content
 {
     /// <summary>
-    /// Filter lists for the search pages. Each tuple puts Value before Key, so positional
-    /// deconstruction must follow that order.
+    /// Filter lists for the search pages. Each tuple is (Key, Value): the label shown first, then
+    /// the value the search sends.
     /// </summary>
     public interface IFilterStore
     {
-        List<(string Value, string Key)> ParliamentValues { get; set; }
+        List<(string Key, string Value)> ParliamentValues { get; set; }
 
         Dictionary<string, (string From, string To)> ParliamentDateRanges { get; set; }
 
         /// <summary>
-        /// Each parliament key maps to an array of From/To ranges.
+        /// Each parliament key maps to an array of (Key, Value) options.
         /// </summary>
-        Dictionary<string, (string From, string To)[]> ParliamentItemTypeRanges { get; set; }
+        Dictionary<string, (string Key, string Value)[]> ParliamentItemTypeRanges { get; set; }
 
-        List<(string Value, string Key)> DatePeriods { get; set; }
+        List<(string Key, string Value)> DatePeriods { get; set; }
 
-        List<(string Value, string Key)> BillStages { get; set; }
+        List<(string Key, string Value)> BillStages { get; set; }
 
-        Dictionary<string, (string From, string To)[]> ParliamentCommitteeRanges_Bills { get; set; }
+        Dictionary<string, (string Key, string Value)[]> ParliamentCommitteeRanges_Bills { get; set; }
 
         /// <summary>
         /// DocumentTypes_Bills and ItemTypes_Papers have no setter, unlike the other lists.
         /// </summary>
-        List<(string Value, string Key)> DocumentTypes_Bills { get; }
+        List<(string Key, string Value)> DocumentTypes_Bills { get; }
 
-        List<(string Value, string Key)> ItemTypes_Papers { get; }
+        List<(string Key, string Value)> ItemTypes_Papers { get; }
         
-        List<(string Value, string Key)> Subjects { get; set; }
+        List<(string Key, string Value)> Subjects { get; set; }
 
-        List<(string Value, string Key)> People { get; set; }
+        List<(string Key, string Value)> People { get; set; }
 
-        List<(string Value, string Key)> BillTerminatedReasons { get; set; }
+        List<(string Key, string Value)> BillTerminatedReasons { get; set; }
         
         /// <summary>
         /// RefreshContent reloads the settable lists.

@@ -1,10 +1,8 @@
 using Blazored.FluentValidation;
-using HouseWeb.Client.Components.Account;
 using HouseWeb.Client.Components.Search.Filters;
 using HouseWeb.Client.Content;
 using HouseWeb.Client.Services;
 using HouseWeb.Core.Domain.Models.Search;
-using HouseWeb.Core.Domain.Search;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using System;

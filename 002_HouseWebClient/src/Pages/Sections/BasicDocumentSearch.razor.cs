@@ -51,7 +51,7 @@ public partial class BasicDocumentSearch
         // direction, page or page size chosen earlier.
         _filters = new SearchFilters
         {
-            DocumentPreset = DocumentSet
+            DocumentPreset = DocumentSet.GetValueOrDefault()
         };
     }
 

@@ -51,7 +51,7 @@ namespace HouseWeb.Client.Pages.Sections
             new ValueTuple<string, SearchColumn, bool>("Title", SearchColumn.Title, true),
             new ValueTuple<string, SearchColumn, bool>("Bill no.", SearchColumn.BillNumber, false),
             new ValueTuple<string, SearchColumn, bool>("Stage", SearchColumn.Stage, false),
-            new ValueTuple<string, SearchColumn, bool>("Last activity", SearchColumn.LastActivity, true),
+            new ValueTuple<string, SearchColumn, bool>("Last activity", SearchColumn.LastModified, true),
             new ValueTuple<string, SearchColumn, bool>("Committee", SearchColumn.Committee, true)
         };
 
@@ -60,7 +60,7 @@ namespace HouseWeb.Client.Pages.Sections
         /// </summary>
         SearchFilters _filters = new()
         {
-            DocumentPreset = DocumentSet.Bill
+            DocumentPreset = DocumentSet.Bills
         };
         SearchedResults _results = new();
         #endregion

@@ -43,7 +43,7 @@ namespace HouseWeb.Client.Pages.Sections
         /// _filters.
         /// </summary>
         [Parameter]
-        public DocumentSet DocumentSet { get; set; } = DocumentSet.Answers;
+        public DocumentSet DocumentSet { get; set; } = DocumentSet.OralQuestion;
 
         [Parameter]
         public bool HideFilters { get; set; }
@@ -65,8 +65,8 @@ namespace HouseWeb.Client.Pages.Sections
         /// </summary>
         SearchFilters _filters = new()
         {
-            DocumentPreset = DocumentSet.Answers,
-            Column = SearchColumn.LastActivity,
+            DocumentPreset = DocumentSet.OralQuestion,
+            Column = SearchColumn.LastModified,
             Direction = SearchDirection.Desc
         };
         SearchedResults _results = new();

@@ -30,18 +30,18 @@ public partial class PapersSearch {
   private (string Title, SearchColumn Id, bool Orderable)[] _columns = {
     ("Title", SearchColumn.Title, true),
 
-    ("Document type", SearchColumn.DocumentType, true),
+    ("Document type", SearchColumn.SubType, true),
 
-    ("Shldr#", SearchColumn.PresenterPriority, true),
+    ("Shldr#", SearchColumn.Shoulder, true),
 
-    ("Presented", SearchColumn.PresentedDate, true),
+    ("Presented", SearchColumn.Date, true),
 
   };
 
   private SearchFilters _filters = new() {
-    DocumentPreset = DocumentSet.AllDocuments,
-    Column = SearchColumn.PresentedDate,
-    Direction = SearchDirection.Descending
+    DocumentPreset = DocumentSet.Papers,
+    Column = SearchColumn.Date,
+    Direction = SearchDirection.Desc
   };
 
   private SearchedResults _results = new();

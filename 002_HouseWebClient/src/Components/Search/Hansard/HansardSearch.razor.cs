@@ -33,12 +33,12 @@ public class HansardSearch : ComponentBase
     public (string Label, SearchColumn Column, bool Visible)[] Columns { get; set; } = new[]
         {
             ("Title", SearchColumn.Title, true),
-            ("Document Type", SearchColumn.DocumentType, true),
+            ("Document Type", SearchColumn.Document, true),
             ("Date", SearchColumn.Date, true)
         };
 
     /// <summary>Used to keep track of all the filters we are using</summary>
-    private SearchFilters _filters = new() {DocumentPreset = DocumentSet.HansardHistoricalAndMainPapers };
+    private SearchFilters _filters = new() {DocumentPreset = DocumentSet.Hansard };
 
     /// <summary>Used to store all the search results we receive</summary>
     private SearchedResults _results = new();
@@ -149,7 +149,7 @@ public class HansardSearch : ComponentBase
     {
         // Every parameter update resets filters, sort and page to the defaults. Any state chosen
         // by the user is dropped at that point.
-        _filters = new SearchFilters { DocumentPreset = DocumentSet.HansardHistoricalAndMainPapers };
+        _filters = new SearchFilters { DocumentPreset = DocumentSet.Hansard };
         isBillDetails = (BillId != Guid.Empty);
     }
 

@@ -42,7 +42,7 @@ public class SearchTableHeader : ComponentBase
             // attribute out.
             builder.AddAttribute(3, "aria-sort",
                 Column == Selected
-                    ? Direction == SearchDirection.Ascending ? "ascending" : "descending"
+                    ? Direction == SearchDirection.Asc ? "ascending" : "descending"
                     : null);
 
             builder.OpenElement(4, "div");
@@ -66,7 +66,7 @@ public class SearchTableHeader : ComponentBase
             {
                 builder.OpenElement(13, "ion-icon");
                 builder.AddAttribute(14, "aria-hidden", "true");
-                builder.AddAttribute(15, "name", Direction == SearchDirection.Ascending ? "caret-up-outline" : "caret-down-outline");
+                builder.AddAttribute(15, "name", Direction == SearchDirection.Asc ? "caret-up-outline" : "caret-down-outline");
                 builder.CloseElement();
             }
             else
@@ -111,10 +111,10 @@ public class SearchTableHeader : ComponentBase
         // Clicking any other column always starts at Ascending. Direction is a parameter, so the
         // parent's next render overwrites this local value.
         Direction = Column == Selected
-                        ? Direction == SearchDirection.Ascending
-                              ? SearchDirection.Descending
-                              : SearchDirection.Ascending
-                        : SearchDirection.Ascending;
+                        ? Direction == SearchDirection.Asc
+                              ? SearchDirection.Desc
+                              : SearchDirection.Asc
+                        : SearchDirection.Asc;
 
         // With no listener, the click only changes the local Direction.
         if (OnSort.HasDelegate)

@@ -2,9 +2,7 @@ using HouseWeb.Client.Content;
 using HouseWeb.Core.Domain;
 using HouseWeb.Core.Domain.Models;
 using HouseWeb.Core.Domain.Models.OpenData;
-using HouseWeb.Core.Domain.Models.Parliament;
 using HouseWeb.Core.Domain.Models.Search;
-using HouseWeb.Core.Domain.Models.Views;
 
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -24,7 +22,6 @@ using System.Text.Json;
 using Microsoft.AspNetCore.Components.Web.Virtualization;
 using HouseWeb.Client.Services;
 using System.Web;
-using HouseWeb.Client.Services.Data;
 using HouseWeb.Client.Components.Search.Listing;
 
 namespace HouseWeb.Client.Components.Search.Reports;
@@ -147,8 +144,8 @@ public class ReportsSearch : ComponentBase
     [Parameter] public (string ColumnTitle, SearchColumn Column, bool SupportsSorting)[] Columns { get; set; } = new (string ColumnTitle, SearchColumn Column, bool SupportsSorting)[]
     {
         ("Title", SearchColumn.Title, true),
-        ("Committee", SearchColumn.SelectCommittee, true),        
-        ("Date", SearchColumn.PublicationDate, true),
+        ("Committee", SearchColumn.Committee, true),        
+        ("Date", SearchColumn.Date, true),
     };
 
     [Parameter] public bool HideFilters { get; set; } = true;
@@ -174,13 +171,13 @@ public class ReportsSearch : ComponentBase
         _filters.Direction = args.Direction;
 
         // if SearchDirection is Ascending
-        if (_filters.Direction == SearchDirection.Ascending)
+        if (_filters.Direction == SearchDirection.Asc)
         {
             if (_filters.Column == SearchColumn.Title)
             {
                 _results.Results = _results.Results.ToList().OrderBy(r => r.Title).ToList();
             }
-            else if (_filters.Column == SearchColumn.SelectCommittee)
+            else if (_filters.Column == SearchColumn.Committee)
             {
                 _results.Results = _results.Results.ToList().OrderBy(r => r.SelectCommittee).ToList();
             }            
@@ -195,7 +192,7 @@ public class ReportsSearch : ComponentBase
             {
                 _results.Results = _results.Results.ToList().OrderByDescending(r => r.Title).ToList();
             }
-            else if (_filters.Column == SearchColumn.SelectCommittee)
+            else if (_filters.Column == SearchColumn.Committee)
             {
                 _results.Results = _results.Results.ToList().OrderByDescending(r => r.SelectCommittee).ToList();
             }

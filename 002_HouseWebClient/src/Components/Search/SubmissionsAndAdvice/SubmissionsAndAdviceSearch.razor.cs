@@ -20,8 +20,8 @@ namespace HouseWeb.Client.Components.Search.SubmissionsAndAdvice
         public (string Label, SearchColumn Column, bool Sortable)[] Columns { get; set; } =
         {
              ("Title", SearchColumn.Title, true),
-             ("Document Type", SearchColumn.DocumentType, true),
-             ("Committee", SearchColumn.Select, true),
+             ("Document Type", SearchColumn.Document, true),
+             ("Committee", SearchColumn.Committee, true),
              ("Date", SearchColumn.Date, true)
          };
 

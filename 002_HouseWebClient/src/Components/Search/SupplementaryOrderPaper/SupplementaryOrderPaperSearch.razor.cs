@@ -18,11 +18,11 @@ namespace HouseWeb.Client.Components.Search.SupplementaryOrderPaper
         [Inject] private IJSRuntime JsRuntime { get; set; }
         [Inject] private IDataStore Data { get; set; }
         [Inject] private ILanguageStore Content { get; set; }
-        [Parameter] public DocumentSet DocumentSet { get; set; } = DocumentSet.supplementaryOrderPaper;
+        [Parameter] public DocumentSet DocumentSet { get; set; } = DocumentSet.SupplementaryOrderPapers;
         [Parameter] public (string Title, SearchColumn Property, bool IsHtml)[] Columns { get; set; } =
         {
-            ("AP", SearchColumn.LegislationStage, true),
-            ("Related Bill", SearchColumn.Bill, true),
+            ("AP", SearchColumn.SOP, true),
+            ("Related Bill", SearchColumn.BillName, true),
             ("Member", SearchColumn.Member, true),
             ("Released", SearchColumn.Date, true),
         };
@@ -42,7 +42,7 @@ namespace HouseWeb.Client.Components.Search.SupplementaryOrderPaper
         private SearchTable _searchTable { get; set; }
         private SearchList _searchList { get; set; }
 
-        private SearchFilters _filters = new(){DocumentPreset = DocumentSet.supplementaryOrderPaper};
+        private SearchFilters _filters = new(){DocumentPreset = DocumentSet.SupplementaryOrderPapers};
         private SearchedResults _results = new();
         private SupplementaryOrderPaperFilterPanel _filterComponent;
 
@@ -58,7 +58,7 @@ namespace HouseWeb.Client.Components.Search.SupplementaryOrderPaper
         {
             // Every parameter update discards the current filters, so a keyword, sort or page the
             // visitor set is lost when the parent re-renders with new parameters.
-            _filters = new SearchFilters { DocumentPreset = DocumentSet.supplementaryOrderPaper };
+            _filters = new SearchFilters { DocumentPreset = DocumentSet.SupplementaryOrderPapers };
             // Guid.Empty counts as no bill, so the bill filter is only sent for a real id.
             isBillDetails = BillId != Guid.Empty;
         }

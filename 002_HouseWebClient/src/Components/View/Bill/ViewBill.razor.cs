@@ -68,7 +68,7 @@ namespace HouseWeb.Client.Components.View.Bill
         {
             var filters = new SearchFilters()
             {
-                DocumentPreset = DocumentSet.Ipe,
+                DocumentPreset = DocumentSet.Submissions,
                 BillId = Bill?.Id.ToString().ToUpper()
             };
 
