@@ -14,6 +14,8 @@ namespace HouseWeb.Client.Pages.Sections
     /// list views and pagination. All state lives in _filters and _results, which are passed to
     /// every child on each render.
     /// </summary>
+    [Route("/")]
+    [Route("/bills-and-laws")]
     public class BillsAndLawsSearch : ComponentBase
     {
         #region Services

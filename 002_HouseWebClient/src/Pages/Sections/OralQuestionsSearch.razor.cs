@@ -14,6 +14,7 @@ namespace HouseWeb.Client.Pages.Sections
     /// columns, filter visibility and the view-all button; tabs set BillTab, not Status; and the
     /// first search is started by the filter panel, since there is no OnAfterRender search here.
     /// </summary>
+    [Route("/oral-questions")]
     public class OralQuestionsSearch : ComponentBase
     {
         #region Services

@@ -9,6 +9,7 @@ using Microsoft.JSInterop;
 namespace HouseWeb.Client.Components.Search.Hansard;
 
 /// <summary>The search page component</summary>
+[Route("/hansard")]
 public class HansardSearch : ComponentBase
 {
     /// <summary>IJSRuntime</summary>

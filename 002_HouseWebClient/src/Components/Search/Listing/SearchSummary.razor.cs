@@ -203,9 +203,10 @@ public class SearchSummary : ComponentBase
 
     private string BuildDateRangeSummary()
     {
-        if (Filters.DatePeriod == "0") return null;
-        // Both dates are required. A single-ended result therefore only appears when the other end
-        // equals its restricted bound.
+        if (Filters.DatePeriod != "0") return null;
+        // Only a specified range ("0") is summarised by its dates; a day-count period is named by
+        // its label. Both dates are required. A single-ended result therefore only appears when
+        // the other end equals its restricted bound.
         if (Filters.DateFrom == null || Filters.DateTo == null) return null;
 
         // An end that equals its Restricted bound is the default limit, not a user choice, so it

@@ -14,6 +14,7 @@ namespace HouseWeb.Client.Components.Search.Video;
 /// Lists the videos for one bill. The whole set is fetched once, and every later search filters and
 /// counts that in-memory copy without another fetch.
 /// </summary>
+[Route("/videos")]
 public class VideoSearch : ComponentBase
 {
     #region Parameters
