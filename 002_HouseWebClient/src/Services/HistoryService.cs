@@ -16,28 +16,45 @@ public class HistoryService : IHistoryService
     private readonly NavigationManager _navigation;
     private readonly IJSRuntime _jsRuntime;
     private Dictionary<string, StringValues> _query = new();
+    private string _uri;
+
+    /// <summary>
+    /// The navigation address the values were last loaded from. The router may render the next
+    /// page before LocationChanged reaches this service, so every read first checks it.
+    /// </summary>
+    private string _navigationUri;
 
     public HistoryService(NavigationManager navigation, IJSRuntime jsRuntime)
     {
         _navigation = navigation;
         _jsRuntime = jsRuntime;
-        Uri = navigation.Uri;
-        LoadQueryString();
         _navigation.LocationChanged += HandleLocationChanged;
     }
 
-    public string Uri { get; private set; }
+    public string Uri
+    {
+        get
+        {
+            Sync();
+            return _uri;
+        }
+    }
 
     /// <summary>
     /// An absent key gives null.
     /// </summary>
-    public string GetQueryValue(string key) => _query.TryGetValue(key, out var value) ? value.ToString() : null;
+    public string GetQueryValue(string key)
+    {
+        Sync();
+        return _query.TryGetValue(key, out var value) ? value.ToString() : null;
+    }
 
     /// <summary>
     /// A null or empty value removes the key.
     /// </summary>
     public void SetQueryValue(string key, string value)
     {
+        Sync();
         if (string.IsNullOrEmpty(value))
         {
             _query.Remove(key);
@@ -50,7 +67,7 @@ public class HistoryService : IHistoryService
 
     public void LoadQueryString()
     {
-        _query = QueryHelpers.ParseQuery(new Uri(Uri).Query);
+        _query = QueryHelpers.ParseQuery(new Uri(_uri ?? _navigation.Uri).Query);
     }
 
     public Task ReplaceQueryString()
@@ -61,14 +78,26 @@ public class HistoryService : IHistoryService
 
     public async Task ReplaceUrlAsync(string url)
     {
-        Uri = _navigation.ToAbsoluteUri(url).ToString();
+        Sync();
+        _uri = _navigation.ToAbsoluteUri(url).ToString();
         LoadQueryString();
         await _jsRuntime.InvokeVoidAsync("history.replaceState", null, "", Uri);
     }
 
     private void HandleLocationChanged(object sender, LocationChangedEventArgs args)
     {
-        Uri = args.Location;
+        _navigationUri = null;
+    }
+
+    private void Sync()
+    {
+        if (_navigationUri == _navigation.Uri)
+        {
+            return;
+        }
+
+        _navigationUri = _navigation.Uri;
+        _uri = _navigationUri;
         LoadQueryString();
     }
 }
