@@ -81,6 +81,14 @@ public class HistoryService : IHistoryService
         Sync();
         _uri = _navigation.ToAbsoluteUri(url).ToString();
         LoadQueryString();
+        // In the browser the call is made at once, so a caller's next step already sees the new
+        // address.
+        if (_jsRuntime is IJSInProcessRuntime inProcess)
+        {
+            inProcess.InvokeVoid("history.replaceState", null, "", Uri);
+            return;
+        }
+
         await _jsRuntime.InvokeVoidAsync("history.replaceState", null, "", Uri);
     }
 

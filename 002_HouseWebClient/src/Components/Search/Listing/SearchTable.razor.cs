@@ -26,6 +26,8 @@ public class SearchTable : ComponentBase
 
     [Inject] private IFilterStore FilterLists { get; set; } = default!;
 
+    [Inject] private ILanguageStore Content { get; set; } = default!;
+
     private ElementReference _firstResult;
 
     /// <summary>Renders the table</summary>
@@ -39,6 +41,8 @@ public class SearchTable : ComponentBase
         foreach (var column in Columns)
         {
             builder.OpenComponent<SearchTableHeader>(4);
+            // Keyed by the language too, so the head redraws its translated label when it changes.
+            builder.SetKey((Content.Language, column.Column));
             builder.AddAttribute(5, "Label", column.Label);
             builder.AddAttribute(6, "Column", (SearchColumn?)column.Column);
             builder.AddAttribute(7, "Selected", (SearchColumn?)Filters.Column);
