@@ -1,0 +1,177 @@
+using AngleSharp.Dom;
+using Bunit;
+using HouseWeb.Client.Components.Search.Hansard;
+using HouseWeb.Client.Components.Search.SubmissionsAndAdvice;
+using HouseWeb.Client.Components.Search.SupplementaryOrderPaper;
+using HouseWeb.Client.Components.Search.Video;
+using HouseWeb.Client.Pages;
+using HouseWeb.Client.Pages.Sections;
+using HouseWeb.Client.Services;
+using Microsoft.AspNetCore.Components;
+
+namespace HouseWeb.Tests.Pages;
+
+/// <summary>
+/// Each search page's job as a user meets it. The pages whose first search is started with
+/// Task.Run off the renderer's thread are searched here through Apply, as a user searches again.
+/// </summary>
+public class SearchPagesTests : ClientContext
+{
+    public SearchPagesTests(ServerFixture server) : base(server) { }
+
+    private static string Summary(IRenderedComponent<IComponent> cut) => cut.Find("[data-test-ref=SummaryText]").TextContent;
+
+    private IRenderedComponent<IComponent> RenderAt<T>(string address, Action<ComponentParameterCollectionBuilder<T>> parameters = null) where T : IComponent
+    {
+        Navigation.NavigateTo(address);
+        var cut = Render(parameters ?? (_ => { }));
+        return (IRenderedComponent<IComponent>)cut;
+    }
+
+    private static void WaitForSummary(IRenderedComponent<IComponent> cut, string expected) =>
+        cut.WaitForAssertion(() => Assert.Equal(expected, Summary(cut)), Wait);
+
+    private static IEnumerable<string> Titles(IRenderedComponent<IComponent> cut) =>
+        cut.FindAll("table tbody tr td:first-child").Select(td => td.TextContent);
+
+    // Each find and event runs on the renderer, so a search finishing in between can't replace
+    // the element found.
+    private static void Click(IRenderedComponent<IComponent> cut, string selector, string text) =>
+        cut.InvokeAsync(() => cut.FindAll(selector).First(e => e.TextContent.Trim() == text).Click()).Wait();
+
+    private static void Change(IRenderedComponent<IComponent> cut, string selector, string value) =>
+        cut.InvokeAsync(() => cut.Find(selector).Change(value)).Wait();
+
+    private static void Submit(IRenderedComponent<IComponent> cut) =>
+        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
+
+    [Fact]
+    public void BillsAndLawsNarrowByCommitteeFromTheAddress()
+    {
+        var cut = RenderAt<BillsAndLawsSearch>("/bills-and-laws?Tab=All&SelectCommittee=HE");
+
+        Submit(cut);
+
+        WaitForSummary(cut, "Displaying 1-2 of 2 for Health Committee");
+    }
+
+    [Fact]
+    public void BillsProposedLawsRestoreStageAndReasonThenSwitchTabs()
+    {
+        var cut = RenderAt<BillsProposedLawsSearch>("/bills-proposed-laws?Tab=Previous&Stage=Terminated&TerminatedReason=Divided");
+
+        WaitForSummary(cut, "Displaying 1-1 of 1 for Terminated, Divided");
+        Assert.Equal(new[] { "Healthy Waterways Omnibus Bill" }, Titles(cut));
+
+        Click(cut, ".nav-link", "All Bills");
+
+        WaitForSummary(cut, "Displaying 1-6 of 6");
+        Assert.Equal("All", Service<IHistoryService>().GetQueryValue("Tab"));
+        Assert.Null(Service<IHistoryService>().GetQueryValue("Stage"));
+    }
+
+    [Fact]
+    public void OralQuestionsStartOnTheCurrentParliamentAndTabsWidenIt()
+    {
+        var cut = RenderAt<OralQuestionsSearch>("/oral-questions");
+
+        // The parliament that a Current tab locks is not named in the summary.
+        WaitForSummary(cut, "Displaying 1-1 of 1");
+
+        Click(cut, ".nav-link", "All Parliaments");
+
+        WaitForSummary(cut, "Displaying 1-2 of 2");
+    }
+
+    [Fact]
+    public void PapersSearchByKeywordRefuseFromAfterToAndSort()
+    {
+        var cut = RenderAt<PapersSearch>("/papers?Keyword=report&Tab=All");
+        WaitForSummary(cut, "Displaying 1-7 of 7 for report");
+
+        Change(cut, "[data-test-ref=DatePeriods] select", "0");
+        Change(cut, "[data-test-ref=DateFrom]", "2025-01-10");
+        Change(cut, "[data-test-ref=DateTo]", "2024-01-10");
+        Submit(cut);
+
+        Assert.Contains("'To' date must be greater than or equal to 'From' date", cut.Find(".validation-message").TextContent);
+        Assert.Equal("Displaying 1-7 of 7 for report", Summary(cut));
+        Assert.Null(Service<IHistoryService>().GetQueryValue("From"));
+
+        Change(cut, "[data-test-ref=DateFrom]", "2024-11-01");
+        Change(cut, "[data-test-ref=DateTo]", "2024-11-30");
+        Submit(cut);
+        WaitForSummary(cut, "Displaying 1-2 of 2 for report, 01 Nov 2024 - 30 Nov 2024");
+        cut.WaitForAssertion(() => Assert.Equal("2024-11-01", Service<IHistoryService>().GetQueryValue("From")), Wait);
+
+        Change(cut, "[data-test-ref=DatePeriods] select", "");
+        Submit(cut);
+        WaitForSummary(cut, "Displaying 1-7 of 7 for report");
+        Click(cut, "th [role=button]", "Title");
+        cut.WaitForAssertion(() => Assert.Equal(Titles(cut).Order(), Titles(cut)), Wait);
+    }
+
+    [Fact]
+    public void HansardSearchesByKeyword()
+    {
+        var cut = RenderAt<HansardSearch>("/hansard");
+
+        Change(cut, "[data-test-ref=KeywordFilter]", "omnibus");
+        Submit(cut);
+
+        WaitForSummary(cut, "Displaying 1-1 of 1 for omnibus");
+        cut.WaitForAssertion(() => Assert.Equal("omnibus", Service<IHistoryService>().GetQueryValue("Keyword")), Wait);
+    }
+
+    [Theory]
+    [InlineData("", 3, "Displaying 1-3 of 3")]
+    [InlineData("?Keyword=PART 2", 1, "Displaying 1-1 of 1 for PART 2")]
+    [InlineData("?Subject=Environment", 1, "Displaying 1-1 of 1 for Environment")]
+    [InlineData("?Person=Priya Castellano", 1, "Displaying 1-1 of 1 for Priya Castellano")]
+    [InlineData("?Stage=Third Reading", 1, "Displaying 1-1 of 1 for Third Reading")]
+    public void VideosFilterTheFetchedVideos(string query, int count, string summary)
+    {
+        var cut = RenderAt<VideoSearch>("/videos" + query);
+
+        WaitForSummary(cut, summary);
+        cut.WaitForAssertion(() => Assert.Equal(count, cut.FindAll("[data-test-ref=BillVideo]").Count), Wait);
+    }
+
+    [Fact]
+    public void SubmissionsAndAdviceNarrowByCommittee()
+    {
+        var cut = RenderAt<SubmissionsAndAdviceSearch>("/submissions-and-advice?SelectCommittee=TR");
+
+        Submit(cut);
+
+        WaitForSummary(cut, "Displaying 1-1 of 1 for Transport and Infrastructure Committee");
+    }
+
+    [Fact]
+    public void SupplementaryOrderPapersOfOneBill()
+    {
+        var cut = RenderAt<SupplementaryOrderPaperSearch>("/supplementary-order-papers",
+            p => p.Add(x => x.BillId, Guid.Parse("1b000000-0000-4000-8000-000000000002")).Add(x => x.HideFilters, true));
+
+        Submit(cut);
+
+        WaitForSummary(cut, "Displaying 1-1 of 1");
+        Assert.Contains("Healthy Waterways (Drinking Water) Bill", cut.Find("table tbody").TextContent);
+    }
+
+    [Fact]
+    public void DocumentSetPagesAndViewsAll()
+    {
+        var cut = RenderAt<Documents>("/documents/Papers", p => p.Add(x => x.Set, "Papers"));
+        Submit(cut);
+        WaitForSummary(cut, "Displaying 1-10 of 12");
+
+        Click(cut, ".page-link", "2");
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("table tbody tr").Count), Wait);
+        Assert.Equal("Displaying 11-12 of 12", Summary(cut));
+
+        Click(cut, "[data-test-ref=ViewAll]", "View all");
+        WaitForSummary(cut, "Displaying 1-12 of 12");
+        Assert.Empty(cut.FindAll(".page-link"));
+    }
+}
