@@ -56,6 +56,18 @@ public class SearchPagesTests : ClientContext
     }
 
     [Fact]
+    public void BillsAndLawsNarrowByDocumentTypeIntoTheAddress()
+    {
+        var cut = RenderAt<BillsAndLawsSearch>("/bills-and-laws?Tab=All");
+
+        cut.InvokeAsync(() => cut.Find($"#{cut.FindAll("label.form-check-label").First(l => l.TextContent == "Local").GetAttribute("for")}").Change(true)).Wait();
+        Submit(cut);
+
+        WaitForSummary(cut, "Displaying 1-1 of 1 for Documents (Local)");
+        cut.WaitForAssertion(() => Assert.Equal("Local", Service<IHistoryService>().GetQueryValue("Document")), Wait);
+    }
+
+    [Fact]
     public void BillsProposedLawsRestoreStageAndReasonThenSwitchTabs()
     {
         var cut = RenderAt<BillsProposedLawsSearch>("/bills-proposed-laws?Tab=Previous&Stage=Terminated&TerminatedReason=Divided");
