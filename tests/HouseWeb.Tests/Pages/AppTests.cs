@@ -27,19 +27,19 @@ public class AppTests : ClientContext
     }
 
     [Fact]
-    public void LanguageSwitchTranslatesTheLabels()
+    public async Task LanguageSwitchTranslatesTheLabels()
     {
         Navigation.NavigateTo("/papers");
         var cut = Render<MainLayout>(p => p.Add(x => x.Body, (RenderFragment)(b => { b.OpenComponent<PapersSearch>(0); b.CloseComponent(); })));
         cut.WaitForElement("[data-test-ref=KeywordFilter]", Wait);
 
-        cut.InvokeAsync(() => cut.Find("[data-test-ref=LanguageMaori]").Click()).Wait();
+        await cut.InvokeAsync(() => cut.Find("[data-test-ref=LanguageMaori]").Click());
 
         Assert.Contains("Kupu matua", cut.FindAll(".label-text").Select(l => l.TextContent));
         Assert.Contains("Pāremata", cut.FindAll(".label-text").Select(l => l.TextContent));
         Assert.Contains("Taitara", cut.FindAll(".sort-text").Select(l => l.TextContent));
 
-        cut.InvokeAsync(() => cut.Find("[data-test-ref=LanguageEnglish]").Click()).Wait();
+        await cut.InvokeAsync(() => cut.Find("[data-test-ref=LanguageEnglish]").Click());
 
         Assert.Contains("Keyword", cut.FindAll(".label-text").Select(l => l.TextContent));
     }

@@ -36,46 +36,46 @@ public class SearchPagesTests : ClientContext
 
     // Each find and event runs on the renderer, so a search finishing in between can't replace
     // the element found.
-    private static void Click(IRenderedComponent<IComponent> cut, string selector, string text) =>
-        cut.InvokeAsync(() => cut.FindAll(selector).First(e => e.TextContent.Trim() == text).Click()).Wait();
+    private static Task Click(IRenderedComponent<IComponent> cut, string selector, string text) =>
+        cut.InvokeAsync(() => cut.FindAll(selector).First(e => e.TextContent.Trim() == text).Click());
 
-    private static void Change(IRenderedComponent<IComponent> cut, string selector, string value) =>
-        cut.InvokeAsync(() => cut.Find(selector).Change(value)).Wait();
+    private static Task Change(IRenderedComponent<IComponent> cut, string selector, string value) =>
+        cut.InvokeAsync(() => cut.Find(selector).Change(value));
 
-    private static void Submit(IRenderedComponent<IComponent> cut) =>
-        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
+    private static Task Submit(IRenderedComponent<IComponent> cut) =>
+        cut.InvokeAsync(() => cut.Find("form").Submit());
 
     [Fact]
-    public void BillsAndLawsNarrowByCommitteeFromTheAddress()
+    public async Task BillsAndLawsNarrowByCommitteeFromTheAddress()
     {
         var cut = RenderAt<BillsAndLawsSearch>("/bills-and-laws?Tab=All&SelectCommittee=HE");
 
-        Submit(cut);
+        await Submit(cut);
 
         WaitForSummary(cut, "Displaying 1-2 of 2 for Health Committee");
     }
 
     [Fact]
-    public void BillsAndLawsNarrowByDocumentTypeIntoTheAddress()
+    public async Task BillsAndLawsNarrowByDocumentTypeIntoTheAddress()
     {
         var cut = RenderAt<BillsAndLawsSearch>("/bills-and-laws?Tab=All");
 
-        cut.InvokeAsync(() => cut.Find($"#{cut.FindAll("label.form-check-label").First(l => l.TextContent == "Local").GetAttribute("for")}").Change(true)).Wait();
-        Submit(cut);
+        await cut.InvokeAsync(() => cut.Find($"#{cut.FindAll("label.form-check-label").First(l => l.TextContent == "Local").GetAttribute("for")}").Change(true));
+        await Submit(cut);
 
         WaitForSummary(cut, "Displaying 1-1 of 1 for Documents (Local)");
         cut.WaitForAssertion(() => Assert.Equal("Local", Service<IHistoryService>().GetQueryValue("Document")), Wait);
     }
 
     [Fact]
-    public void BillsProposedLawsRestoreStageAndReasonThenSwitchTabs()
+    public async Task BillsProposedLawsRestoreStageAndReasonThenSwitchTabs()
     {
         var cut = RenderAt<BillsProposedLawsSearch>("/bills-proposed-laws?Tab=Previous&Stage=Terminated&TerminatedReason=Divided");
 
         WaitForSummary(cut, "Displaying 1-1 of 1 for Terminated, Divided");
         Assert.Equal(new[] { "Healthy Waterways Omnibus Bill" }, Titles(cut));
 
-        Click(cut, ".nav-link", "All Bills");
+        await Click(cut, ".nav-link", "All Bills");
 
         WaitForSummary(cut, "Displaying 1-6 of 6");
         Assert.Equal("All", Service<IHistoryService>().GetQueryValue("Tab"));
@@ -83,53 +83,53 @@ public class SearchPagesTests : ClientContext
     }
 
     [Fact]
-    public void OralQuestionsStartOnTheCurrentParliamentAndTabsWidenIt()
+    public async Task OralQuestionsStartOnTheCurrentParliamentAndTabsWidenIt()
     {
         var cut = RenderAt<OralQuestionsSearch>("/oral-questions");
 
         // The parliament that a Current tab locks is not named in the summary.
         WaitForSummary(cut, "Displaying 1-1 of 1");
 
-        Click(cut, ".nav-link", "All Parliaments");
+        await Click(cut, ".nav-link", "All Parliaments");
 
         WaitForSummary(cut, "Displaying 1-2 of 2");
     }
 
     [Fact]
-    public void PapersSearchByKeywordRefuseFromAfterToAndSort()
+    public async Task PapersSearchByKeywordRefuseFromAfterToAndSort()
     {
         var cut = RenderAt<PapersSearch>("/papers?Keyword=report&Tab=All");
         WaitForSummary(cut, "Displaying 1-7 of 7 for report");
 
-        Change(cut, "[data-test-ref=DatePeriods] select", "0");
-        Change(cut, "[data-test-ref=DateFrom]", "2025-01-10");
-        Change(cut, "[data-test-ref=DateTo]", "2024-01-10");
-        Submit(cut);
+        await Change(cut, "[data-test-ref=DatePeriods] select", "0");
+        await Change(cut, "[data-test-ref=DateFrom]", "2025-01-10");
+        await Change(cut, "[data-test-ref=DateTo]", "2024-01-10");
+        await Submit(cut);
 
         Assert.Contains("'To' date must be greater than or equal to 'From' date", cut.Find(".validation-message").TextContent);
         Assert.Equal("Displaying 1-7 of 7 for report", Summary(cut));
         Assert.Null(Service<IHistoryService>().GetQueryValue("From"));
 
-        Change(cut, "[data-test-ref=DateFrom]", "2024-11-01");
-        Change(cut, "[data-test-ref=DateTo]", "2024-11-30");
-        Submit(cut);
+        await Change(cut, "[data-test-ref=DateFrom]", "2024-11-01");
+        await Change(cut, "[data-test-ref=DateTo]", "2024-11-30");
+        await Submit(cut);
         WaitForSummary(cut, "Displaying 1-2 of 2 for report, 01 Nov 2024 - 30 Nov 2024");
         cut.WaitForAssertion(() => Assert.Equal("2024-11-01", Service<IHistoryService>().GetQueryValue("From")), Wait);
 
-        Change(cut, "[data-test-ref=DatePeriods] select", "");
-        Submit(cut);
+        await Change(cut, "[data-test-ref=DatePeriods] select", "");
+        await Submit(cut);
         WaitForSummary(cut, "Displaying 1-7 of 7 for report");
-        Click(cut, "th [role=button]", "Title");
+        await Click(cut, "th [role=button]", "Title");
         cut.WaitForAssertion(() => Assert.Equal(Titles(cut).Order(), Titles(cut)), Wait);
     }
 
     [Fact]
-    public void HansardSearchesByKeyword()
+    public async Task HansardSearchesByKeyword()
     {
         var cut = RenderAt<HansardSearch>("/hansard");
 
-        Change(cut, "[data-test-ref=KeywordFilter]", "omnibus");
-        Submit(cut);
+        await Change(cut, "[data-test-ref=KeywordFilter]", "omnibus");
+        await Submit(cut);
 
         WaitForSummary(cut, "Displaying 1-1 of 1 for omnibus");
         cut.WaitForAssertion(() => Assert.Equal("omnibus", Service<IHistoryService>().GetQueryValue("Keyword")), Wait);
@@ -150,39 +150,39 @@ public class SearchPagesTests : ClientContext
     }
 
     [Fact]
-    public void SubmissionsAndAdviceNarrowByCommittee()
+    public async Task SubmissionsAndAdviceNarrowByCommittee()
     {
         var cut = RenderAt<SubmissionsAndAdviceSearch>("/submissions-and-advice?SelectCommittee=TR");
 
-        Submit(cut);
+        await Submit(cut);
 
         WaitForSummary(cut, "Displaying 1-1 of 1 for Transport and Infrastructure Committee");
     }
 
     [Fact]
-    public void SupplementaryOrderPapersOfOneBill()
+    public async Task SupplementaryOrderPapersOfOneBill()
     {
         var cut = RenderAt<SupplementaryOrderPaperSearch>("/supplementary-order-papers",
             p => p.Add(x => x.BillId, Guid.Parse("1b000000-0000-4000-8000-000000000002")).Add(x => x.HideFilters, true));
 
-        Submit(cut);
+        await Submit(cut);
 
         WaitForSummary(cut, "Displaying 1-1 of 1");
         Assert.Contains("Healthy Waterways (Drinking Water) Bill", cut.Find("table tbody").TextContent);
     }
 
     [Fact]
-    public void DocumentSetPagesAndViewsAll()
+    public async Task DocumentSetPagesAndViewsAll()
     {
         var cut = RenderAt<Documents>("/documents/Papers", p => p.Add(x => x.Set, "Papers"));
-        Submit(cut);
+        await Submit(cut);
         WaitForSummary(cut, "Displaying 1-10 of 12");
 
-        Click(cut, ".page-link", "2");
+        await Click(cut, ".page-link", "2");
         cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("table tbody tr").Count), Wait);
         Assert.Equal("Displaying 11-12 of 12", Summary(cut));
 
-        Click(cut, "[data-test-ref=ViewAll]", "View all");
+        await Click(cut, "[data-test-ref=ViewAll]", "View all");
         WaitForSummary(cut, "Displaying 1-12 of 12");
         Assert.Empty(cut.FindAll(".page-link"));
     }
