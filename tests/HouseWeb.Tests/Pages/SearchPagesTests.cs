@@ -121,6 +121,9 @@ public class SearchPagesTests : ClientContext
         WaitForSummary(cut, "Displaying 1-7 of 7 for report");
         await Click(cut, "th [role=button]", "Title");
         cut.WaitForAssertion(() => Assert.Equal(Titles(cut).Order(), Titles(cut)), Wait);
+
+        await Change(cut, ".d-lg-none select", "Title:Desc");
+        cut.WaitForAssertion(() => Assert.Equal(Titles(cut).OrderDescending(), Titles(cut)), Wait);
     }
 
     [Fact]

@@ -1,5 +1,3 @@
-using HouseWeb.Client.Content;
-using HouseWeb.Client.Services;
 using HouseWeb.Core.Domain.Models;
 using HouseWeb.Core.Domain.Models.Search;
 using Microsoft.AspNetCore.Components;
@@ -8,28 +6,8 @@ using Microsoft.AspNetCore.Components.Rendering;
 namespace HouseWeb.Client.Components.Search.Listing;
 
 /// <summary>Renders search results as a list for small screens, with a sort choice</summary>
-public class SearchList : ComponentBase
+public class SearchList : SearchResultsBase
 {
-    /// <summary>The filters, whose Column and Direction mark the current sort</summary>
-    [Parameter] public SearchFilters Filters { get; set; } = new();
-
-    /// <summary>The results to display</summary>
-    [Parameter] public SearchedResults Data { get; set; } = new();
-
-    /// <summary>The columns: label, the SearchedItem field shown, and whether it sorts</summary>
-    [Parameter] public IList<(string Label, SearchColumn Column, bool Sortable)> Columns { get; set; } = Array.Empty<(string, SearchColumn, bool)>();
-
-    /// <summary>Event fired when the user chooses a sort</summary>
-    [Parameter] public EventCallback<(SearchColumn Column, SearchDirection Direction)> OnSort { get; set; }
-
-    [Inject] private ILinkBuilder Links { get; set; } = default!;
-
-    [Inject] private IFilterStore FilterLists { get; set; } = default!;
-
-    [Inject] private ILanguageStore Content { get; set; } = default!;
-
-    private ElementReference _firstResult;
-
     /// <summary>Renders the sort choice and the list</summary>
     /// <param name="builder">The render tree builder</param>
     protected override void BuildRenderTree(RenderTreeBuilder builder)
@@ -74,7 +52,7 @@ public class SearchList : ComponentBase
             builder.AddAttribute(19, "href", Links.BuildDocumentLink(item.Id, item.DocumentType));
             if (first)
             {
-                builder.AddElementReferenceCapture(20, value => _firstResult = value);
+                builder.AddElementReferenceCapture(20, value => FirstResult = value);
                 first = false;
             }
             builder.AddContent(21, item.Title);
@@ -86,21 +64,12 @@ public class SearchList : ComponentBase
                 builder.AddAttribute(24, "class", "text-muted");
                 builder.AddContent(25, Content.Translate(column.Label) + ": ");
                 builder.CloseElement();
-                builder.AddContent(26, SearchTable.CellText(item, column.Column, FilterLists));
+                builder.AddContent(26, CellText(item, column.Column));
                 builder.CloseElement();
             }
             builder.CloseElement();
         }
         builder.CloseElement();
-    }
-
-    /// <summary>Moves focus to the first result's title link, when there is one</summary>
-    public async Task FocusOnFirstResultAsync()
-    {
-        if (_firstResult.Context != null)
-        {
-            await _firstResult.FocusAsync();
-        }
     }
 
     /// <summary>The chosen option is "Column:Direction"</summary>
