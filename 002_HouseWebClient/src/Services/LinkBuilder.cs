@@ -34,7 +34,7 @@ public class LinkBuilder : ILinkBuilder
     /// </summary>
     public (string httpPath, string webPath) BuildListingLink(string documentType)
     {
-        Enum.TryParse<DocumentType>(documentType, true, out var type);
+        var type = Enum.TryParse<DocumentType>(documentType, true, out var parsed) ? parsed : DocumentType.Unknown;
         var webPath = type switch
         {
             DocumentType.Bill or DocumentType.GovernmentBill or DocumentType.LocalAndPrivateBills => "/bills-and-laws",

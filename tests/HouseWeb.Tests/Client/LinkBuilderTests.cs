@@ -18,6 +18,7 @@ public class LinkBuilderTests : ClientContext
         Assert.Equal("/v/Bill/42", links.BuildDocumentLink("42", "Bill"));
         Assert.Equal(($"{site}/en/papers", "/papers"), links.BuildListingLink("Paper"));
         Assert.Equal("/bills-and-laws", links.BuildListingLink("Bill").webPath);
+        Assert.Equal("/", links.BuildListingLink("Submission").webPath);
         Assert.Equal($"{site}/hansard/7", links.BuildHansardLink("7"));
         Assert.StartsWith(addresses.GetPetitions().TrimEnd('/'), links.BuildPetitionLink("3"));
         Assert.StartsWith(addresses.GetSelectCommittees().TrimEnd('/'), links.BuildSelectCommitteeReportLink("3"));
