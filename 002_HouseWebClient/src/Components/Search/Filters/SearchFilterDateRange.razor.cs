@@ -94,8 +94,8 @@ namespace HouseWeb.Client.Components.Search.Filters
                 Filters.DateFrom = DateTime.Today.AddDays(-int.Parse(Filters.DatePeriod));
             }
 
+            // The period dropdown's callback belongs to this component, so it redraws after it.
             await FiltersChanged.InvokeAsync(Filters);
-            StateHasChanged();
         }
 
         /// <summary>
