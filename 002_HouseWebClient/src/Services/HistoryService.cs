@@ -92,9 +92,15 @@ public class HistoryService : IHistoryService
         await _jsRuntime.InvokeVoidAsync("history.replaceState", null, "", Uri);
     }
 
+    /// <summary>
+    /// A navigation already loaded on a read while its page rendered keeps any rewrite made since.
+    /// </summary>
     private void HandleLocationChanged(object sender, LocationChangedEventArgs args)
     {
-        _navigationUri = null;
+        if (args.Location != _navigationUri)
+        {
+            _navigationUri = null;
+        }
     }
 
     private void Sync()

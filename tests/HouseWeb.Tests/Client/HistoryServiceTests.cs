@@ -29,4 +29,21 @@ public class HistoryServiceTests : ClientContext
         Assert.Equal("debate", history.GetQueryValue("Keyword"));
         Assert.Null(history.GetQueryValue("Tab"));
     }
+
+    [Fact]
+    public void ARewriteMadeAsANavigationRendersOutlivesItsLocationChanged()
+    {
+        IHistoryService history = null!;
+        // As the router does, the page renders and writes its tab before the service hears of it.
+        Navigation.LocationChanged += (_, _) =>
+        {
+            history.SetQueryValue("Tab", "Current");
+            _ = history.ReplaceQueryString();
+        };
+        history = Service<IHistoryService>();
+
+        Navigation.NavigateTo("/papers");
+
+        Assert.Equal("Current", history.GetQueryValue("Tab"));
+    }
 }
