@@ -8,6 +8,7 @@ using HouseWeb.Client.Pages;
 using HouseWeb.Client.Pages.Sections;
 using HouseWeb.Client.Services;
 using Microsoft.AspNetCore.Components;
+using Microsoft.JSInterop;
 
 namespace HouseWeb.Tests.Pages;
 
@@ -124,6 +125,24 @@ public class SearchPagesTests : ClientContext
 
         await Change(cut, ".d-lg-none select", "Title:Desc");
         cut.WaitForAssertion(() => Assert.Equal(Titles(cut).OrderDescending(), Titles(cut)), Wait);
+    }
+
+    [Fact]
+    public async Task PapersApplyThatFindsNothingAfterRowsKeepsItsFilters()
+    {
+        IRenderedComponent<IComponent> cut = null!;
+        // As a browser does, focusing a result's link once no result is on the page throws.
+        JSInterop.SetupVoid("Blazor._internal.domWrapper.focus", _ => cut.FindAll("table tbody tr").Count == 0)
+            .SetException(new JSException("Unable to focus an invalid element."));
+        cut = RenderAt<PapersSearch>("/papers?Tab=All");
+        await Submit(cut);
+        WaitForSummary(cut, "Displaying 1-10 of 12");
+
+        await Change(cut, "[data-test-ref=KeywordFilter]", "zzz");
+        await Submit(cut);
+
+        WaitForSummary(cut, "Displaying 0-0 of 0 for zzz");
+        cut.WaitForAssertion(() => Assert.Equal("zzz", Service<IHistoryService>().GetQueryValue("Keyword")), Wait);
     }
 
     [Fact]

@@ -30,10 +30,13 @@ public abstract class SearchResultsBase : ComponentBase
     /// <summary>The first result's title link, captured as the results render</summary>
     protected ElementReference FirstResult;
 
-    /// <summary>Moves focus to the first result's title link, when there is one</summary>
+    /// <summary>
+    /// Moves focus to the first result's link, when the current results have one; the reference
+    /// captured for earlier rows outlives them.
+    /// </summary>
     public async Task FocusOnFirstResultAsync()
     {
-        if (FirstResult.Context != null)
+        if (FirstResult.Context != null && Data.Results.Any())
         {
             await FirstResult.FocusAsync();
         }
