@@ -137,6 +137,8 @@ public class SearchPagesTests : ClientContext
         cut = RenderAt<PapersSearch>("/papers?Tab=All");
         await Submit(cut);
         WaitForSummary(cut, "Displaying 1-10 of 12");
+        await Click(cut, "[data-test-ref=ViewAll]", "View all");
+        WaitForSummary(cut, "Displaying 1-12 of 12");
 
         await Change(cut, "[data-test-ref=KeywordFilter]", "zzz");
         await Submit(cut);
@@ -154,6 +156,7 @@ public class SearchPagesTests : ClientContext
         await Submit(cut);
 
         WaitForSummary(cut, "Displaying 1-1 of 1 for omnibus");
+        Assert.Equal("Hansard Debate", cut.Find("table tbody td:nth-child(2)").TextContent);
         cut.WaitForAssertion(() => Assert.Equal("omnibus", Service<IHistoryService>().GetQueryValue("Keyword")), Wait);
     }
 
@@ -191,6 +194,7 @@ public class SearchPagesTests : ClientContext
 
         WaitForSummary(cut, "Displaying 1-1 of 1");
         Assert.Contains("Healthy Waterways (Drinking Water) Bill", cut.Find("table tbody").TextContent);
+        Assert.Equal("/v/SupplementaryOrderPapers/6f000000-0000-4000-8000-000000000001", cut.Find("table tbody td a").GetAttribute("href"));
     }
 
     [Fact]
@@ -207,5 +211,10 @@ public class SearchPagesTests : ClientContext
         await Click(cut, "[data-test-ref=ViewAll]", "View all");
         WaitForSummary(cut, "Displaying 1-12 of 12");
         Assert.Empty(cut.FindAll(".page-link"));
+
+        // Another set's page, as the menu opens it, gets a search of its own.
+        var search = cut.FindComponent<BasicDocumentSearch>().Instance;
+        ((IRenderedComponent<Documents>)cut).Render(p => p.Add(x => x.Set, "MembersBillsBallot"));
+        Assert.NotSame(search, cut.FindComponent<BasicDocumentSearch>().Instance);
     }
 }

@@ -49,7 +49,7 @@ public class SearchList : SearchResultsBase
             builder.AddAttribute(16, "class", "border-bottom py-2");
             builder.OpenElement(17, "a");
             builder.AddAttribute(18, "class", "theme-link fw-bold");
-            builder.AddAttribute(19, "href", Links.BuildDocumentLink(item.Id, item.DocumentType));
+            builder.AddAttribute(19, "href", ItemLink(item));
             if (first)
             {
                 builder.AddElementReferenceCapture(20, value => FirstResult = value);

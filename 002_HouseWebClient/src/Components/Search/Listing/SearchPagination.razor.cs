@@ -20,8 +20,8 @@ public class SearchPagination : ComponentBase
     /// <summary>Event fired with the page the user chooses</summary>
     [Parameter] public EventCallback<int> OnPage { get; set; }
 
-    /// <summary>Indicates if the view all button should be shown</summary>
-    [Parameter] public bool ShowViewAll { get; set; }
+    /// <summary>Indicates if the view all button should be shown; unset, it is shown when OnViewAll is handed</summary>
+    [Parameter] public bool? ShowViewAll { get; set; }
 
     /// <summary>Event fired when the user chooses to view all results</summary>
     [Parameter] public EventCallback OnViewAll { get; set; }
@@ -50,7 +50,7 @@ public class SearchPagination : ComponentBase
             RenderPageLink(builder, 7, Page + 1, Content.Translate("Next"), Page >= PageCount);
             builder.CloseElement();
         }
-        if (ShowViewAll && TotalResults > PageSize)
+        if ((ShowViewAll ?? OnViewAll.HasDelegate) && TotalResults > PageSize)
         {
             builder.OpenElement(8, "button");
             builder.AddAttribute(9, "type", "button");

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using HouseWeb.Client.Content;
 using HouseWeb.Client.Services;
 using HouseWeb.Core.Domain.Models;
@@ -43,14 +44,23 @@ public abstract class SearchResultsBase : ComponentBase
     }
 
     /// <summary>
+    /// A select committee report opens where ViewAssociation links it; any other item on its view
+    /// page.
+    /// </summary>
+    protected string ItemLink(SearchedItem item) => item.DocumentTypeEnum == DocumentType.SelectCommitteeReport
+        ? Links.BuildSelectCommitteeReportLink(item.Id)
+        : Links.BuildDocumentLink(item.Id, item.DocumentType);
+
+    /// <summary>
     /// The text of the SearchedItem field that a column names; a paper's sub type shows its label
-    /// from the filter lists.
+    /// from the filter lists, and a type outside DocumentType is split into words as
+    /// DocumentTypeName splits the others.
     /// </summary>
     protected string CellText(SearchedItem item, SearchColumn column) => column switch
     {
         SearchColumn.Title => item.Title,
         SearchColumn.Committee => item.SelectCommittee,
-        SearchColumn.Document => string.IsNullOrEmpty(item.DocumentTypeName) ? item.DocumentType : item.DocumentTypeName,
+        SearchColumn.Document => string.IsNullOrEmpty(item.DocumentTypeName) ? Regex.Replace(item.DocumentType, "([a-z])([A-Z])", "$1 $2") : item.DocumentTypeName,
         SearchColumn.Item => item.ItemType,
         SearchColumn.Date => item.PublicationDate?.ToString("dd MMM yyyy") ?? item.Date,
         SearchColumn.Download => item.AttachmentName,

@@ -33,6 +33,8 @@ public class SearchTable : SearchResultsBase
         builder.CloseElement();
 
         builder.OpenElement(11, "tbody");
+        // Columns with no Title link their first cell, so every row opens its item.
+        var linked = Columns.Any(c => c.Column == SearchColumn.Title) ? SearchColumn.Title : Columns.FirstOrDefault().Column;
         var first = true;
         foreach (var item in Data.Results)
         {
@@ -40,17 +42,17 @@ public class SearchTable : SearchResultsBase
             foreach (var column in Columns)
             {
                 builder.OpenElement(13, "td");
-                if (column.Column == SearchColumn.Title)
+                if (column.Column == linked)
                 {
                     builder.OpenElement(14, "a");
                     builder.AddAttribute(15, "class", "theme-link");
-                    builder.AddAttribute(16, "href", Links.BuildDocumentLink(item.Id, item.DocumentType));
+                    builder.AddAttribute(16, "href", ItemLink(item));
                     if (first)
                     {
                         builder.AddElementReferenceCapture(17, value => FirstResult = value);
                         first = false;
                     }
-                    builder.AddContent(18, item.Title);
+                    builder.AddContent(18, CellText(item, column.Column));
                     builder.CloseElement();
                 }
                 else
