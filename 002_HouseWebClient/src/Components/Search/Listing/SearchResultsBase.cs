@@ -28,7 +28,7 @@ public abstract class SearchResultsBase : ComponentBase
 
     [Inject] protected ILanguageStore Content { get; set; } = default!;
 
-    /// <summary>The first result's title link, captured as the results render</summary>
+    /// <summary>The first result's link, captured as the results render</summary>
     protected ElementReference FirstResult;
 
     /// <summary>
