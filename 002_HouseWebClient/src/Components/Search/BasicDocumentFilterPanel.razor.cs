@@ -6,6 +6,7 @@ using HouseWeb.Core.Domain.Models.Search;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -72,18 +73,20 @@ namespace HouseWeb.Client.Components.Search
                 Filters.Parliament = HistoryService.GetQueryValue("Parliament");
                 Filters.DatePeriod = HistoryService.GetQueryValue("Period");
                 var queryDateTo = HistoryService.GetQueryValue("To");
-                // An empty or missing "To" value leaves the current DateTo unchanged.
-                if (!string.IsNullOrEmpty(queryDateTo))
+                // An empty, missing or malformed "To" value leaves the current DateTo unchanged.
+                if (DateTime.TryParseExact(queryDateTo, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedTo))
                 {
                     // The date must be exactly "yyyy-MM-dd", as written by UpdateQueryParameters
-                    // (e.g. "2021-03-05"); any other form makes ParseExact throw.
-                    Filters.DateTo = DateTime.ParseExact(queryDateTo, "yyyy-MM-dd", null);
+                    // (e.g. "2021-03-05"); any other form is ignored.
+                    Filters.DateTo = parsedTo;
                 }
                 var queryDateFrom = HistoryService.GetQueryValue("From");
-                if (!string.IsNullOrEmpty(queryDateFrom))
+                if (DateTime.TryParseExact(queryDateFrom, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedFrom))
                 {
-                    Filters.DateFrom = DateTime.ParseExact(queryDateFrom, "yyyy-MM-dd", null);
+                    Filters.DateFrom = parsedFrom;
                 }
+                // The values above are read after the first render, so show them now.
+                StateHasChanged();
             }
 
             base.OnAfterRender(firstRender);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
@@ -169,17 +170,19 @@ namespace HouseWeb.Client.Components.Search
 				this.Filters.Parliament = HistoryService.GetQueryValue("Parliament");
 				this.Filters.DatePeriod = HistoryService.GetQueryValue("Period");
 				var to = HistoryService.GetQueryValue("To");
-				if (!string.IsNullOrEmpty(to))
+				if (DateTime.TryParseExact(to, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedTo))
                 {
 					// Dates must be exactly yyyy-MM-dd, for example 2021-03-05. Any other shape
-					// throws a FormatException here.
-					this.Filters.DateTo = DateTime.ParseExact(to, "yyyy-MM-dd", null);
+					// is ignored.
+					this.Filters.DateTo = parsedTo;
 				}
 				var from = HistoryService.GetQueryValue("From");
-				if (!string.IsNullOrEmpty(from))
+				if (DateTime.TryParseExact(from, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedFrom))
 				{
-					this.Filters.DateFrom = DateTime.ParseExact(from, "yyyy-MM-dd", null);
+					this.Filters.DateFrom = parsedFrom;
 				}
+				// The values above are read after the first render, so show them now.
+				StateHasChanged();
 			}
 			base.OnAfterRender(firstRender);
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Blazored.FluentValidation;
@@ -125,14 +126,14 @@ namespace HouseWeb.Client.Components.Search
                 this.Filters.Parliament = HistoryService.GetQueryValue("Parliament");
                 this.Filters.DatePeriod = HistoryService.GetQueryValue("Period");
                 var to = HistoryService.GetQueryValue("To");
-                if (!string.IsNullOrEmpty(to))
+                if (DateTime.TryParseExact(to, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedTo))
                 {
-                    this.Filters.DateTo = DateTime.ParseExact(to, "yyyy-MM-dd", null);
+                    this.Filters.DateTo = parsedTo;
                 }
                 var from = HistoryService.GetQueryValue("From");
-                if (!string.IsNullOrEmpty(from))
+                if (DateTime.TryParseExact(from, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedFrom))
                 {
-                    this.Filters.DateFrom = DateTime.ParseExact(from, "yyyy-MM-dd", null);
+                    this.Filters.DateFrom = parsedFrom;
                 }
 
                 // With no "Tab" in the address, the panel behaves as if the Current tab were

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Blazored.FluentValidation;
@@ -79,17 +80,17 @@ namespace HouseWeb.Client.Components.Search
             Filters.DatePeriod = HistoryService.GetQueryValue("Period");
 
             var dateToValue = HistoryService.GetQueryValue("To");
-            if (!string.IsNullOrEmpty(dateToValue))
+            if (DateTime.TryParseExact(dateToValue, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedTo))
             {
                 // Dates in the address use the exact yyyy-MM-dd format written by
-                // UpdateQueryParameters; any other text makes ParseExact throw.
-                Filters.DateTo = DateTime.ParseExact(dateToValue, "yyyy-MM-dd", null);
+                // UpdateQueryParameters; any other text is ignored.
+                Filters.DateTo = parsedTo;
             }
 
             var dateFromValue = HistoryService.GetQueryValue("From");
-            if (!string.IsNullOrEmpty(dateFromValue))
+            if (DateTime.TryParseExact(dateFromValue, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedFrom))
             {
-                Filters.DateFrom = DateTime.ParseExact(dateFromValue, "yyyy-MM-dd", null);
+                Filters.DateFrom = parsedFrom;
             }
 
             // Without a Tab value in the address, "Current" is passed on, so the parliament is not

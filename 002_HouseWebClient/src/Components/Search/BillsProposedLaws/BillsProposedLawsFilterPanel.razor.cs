@@ -8,6 +8,7 @@ using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using System.Globalization;
 using System.Linq.Expressions;
 
 namespace HouseWeb.Client.Components.Search.BillsProposedLaws
@@ -84,23 +85,23 @@ namespace HouseWeb.Client.Components.Search.BillsProposedLaws
                 Filters.Parliament = HistoryService.GetQueryValue("Parliament");
                 Filters.DatePeriod = HistoryService.GetQueryValue("Period");
                 Filters.TerminatedReason = HistoryService.GetQueryValue("TerminatedReason");
-                // ParseExact throws on any To or From value that is not exactly yyyy-MM-dd, such
-                // as 2024-1-5. A hand-edited address can therefore fail this render.
+                // A To or From value that is not exactly yyyy-MM-dd, such as 2024-1-5, is ignored.
                 var toDate = HistoryService.GetQueryValue("To");
-                if (!string.IsNullOrEmpty(toDate))
+                if (DateTime.TryParseExact(toDate, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedTo))
                     Filters.DateTo =
-                        DateTime.ParseExact(toDate, "yyyy-MM-dd", null);
+                        parsedTo;
                 var fromDate = HistoryService.GetQueryValue("From");
-                if (!string.IsNullOrEmpty(fromDate))
-                    Filters.DateFrom = DateTime.ParseExact(fromDate, "yyyy-MM-dd", null);
+                if (DateTime.TryParseExact(fromDate, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedFrom))
+                    Filters.DateFrom = parsedFrom;
                 // A missing Tab falls back to "Current". That value only reaches DefaultAndUpdate,
                 // which ignores it.
                 string defaultTab = HistoryService.GetQueryValue("Tab") ?? "Current";
 
-                // DocumentTypes and BillTab are left out of this check, so an address carrying
-                // only those is treated as empty. Its values are then reset to defaults and not
-                // kept. ItemType is tested here but never read from the query.
+                // BillTab is left out of this check, and the reset to defaults keeps it, so an
+                // address carrying only a tab still searches that tab. ItemType is tested here but
+                // never read from the query.
                 if (Filters.Keyword == null
+                    && !Filters.DocumentTypes.Any()
                     && Filters.SelectCommittee == null
                     && Filters.ItemType == null
                     && Filters.DatePeriod == null

@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.WebUtilities;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
@@ -191,17 +192,18 @@ public class HansardFilterPanel : ComponentBase
             Filters.Parliament = HistoryService.GetQueryValue("Parliament");
             Filters.DatePeriod = HistoryService.GetQueryValue("Period");
             var to = HistoryService.GetQueryValue("To");
-            // Dates must be in yyyy-MM-dd form, e.g. "2021-03-04"; any other non-empty text makes
-            // ParseExact throw.
-            if (!String.IsNullOrEmpty(to))
+            // Dates must be in yyyy-MM-dd form, e.g. "2021-03-04"; any other text is ignored.
+            if (DateTime.TryParseExact(to, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedTo))
             {
-                Filters.DateTo = DateTime.ParseExact(to, "yyyy-MM-dd", null);
+                Filters.DateTo = parsedTo;
             }
             var from = HistoryService.GetQueryValue("From");
-            if (!String.IsNullOrEmpty(from))
+            if (DateTime.TryParseExact(from, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedFrom))
             {
-                Filters.DateFrom = DateTime.ParseExact(from, "yyyy-MM-dd", null);
+                Filters.DateFrom = parsedFrom;
             }
+            // The values above are read after the first render, so show them now.
+            StateHasChanged();
         }
 
         base.OnAfterRender(firstRender);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
@@ -200,19 +201,21 @@ namespace HouseWeb.Client.Components.Search.Reports
                 this.Filters.Parliament = HistoryService.GetQueryValue("Parliament");
                 this.Filters.DatePeriod = HistoryService.GetQueryValue("Period");
 
-                // "To" and "From" must be in yyyy-MM-dd form. ParseExact throws a FormatException
-                // on any other text, so a hand-edited address with "2024/01/05" fails here. Empty
-                // or missing values leave the current dates as they are.
+                // "To" and "From" must be in yyyy-MM-dd form. Any other text, such as a hand-edited
+                // "2024/01/05", is ignored, and so are empty or missing values: the current dates
+                // stay as they are.
                 var to = HistoryService.GetQueryValue("To");
-                if (!string.IsNullOrEmpty(to)){
-                    this.Filters.DateTo = DateTime.ParseExact(@to, "yyyy-MM-dd", null);
+                if (DateTime.TryParseExact(to, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedTo)){
+                    this.Filters.DateTo = parsedTo;
                 }
 
                 var from = HistoryService.GetQueryValue("From");
-                if (!string.IsNullOrEmpty(from))
+                if (DateTime.TryParseExact(from, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedFrom))
                 {
-                    this.Filters.DateFrom = DateTime.ParseExact(@from, "yyyy-MM-dd", null);
+                    this.Filters.DateFrom = parsedFrom;
                 }
+                // The values above are read after the first render, so show them now.
+                StateHasChanged();
             }
 
 

@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using HouseWeb.Client.Services;
 using HouseWeb.Core.Domain.Models.Search;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using HouseWeb.Client.Content;
@@ -65,17 +66,19 @@ namespace HouseWeb.Client.Components.Search.SubmissionsAndAdvice
                 Filters.Parliament = HistoryService.GetQueryValue("Parliament");
                 Filters.DatePeriod = HistoryService.GetQueryValue("Period");
                 var filterTo = HistoryService.GetQueryValue("To");
-                if (!string.IsNullOrEmpty(filterTo))
+                if (DateTime.TryParseExact(filterTo, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedTo))
                 {
                     // To and From must be yyyy-MM-dd, the same format UpdateQueryParameters
-                    // writes. Any other format makes ParseExact throw.
-                    Filters.DateTo = DateTime.ParseExact(filterTo, "yyyy-MM-dd", null);
+                    // writes. Any other format is ignored.
+                    Filters.DateTo = parsedTo;
                 }
                 var filterFrom = HistoryService.GetQueryValue("From");
-                if (!string.IsNullOrEmpty(filterFrom))
+                if (DateTime.TryParseExact(filterFrom, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedFrom))
                 {
-                    Filters.DateFrom = DateTime.ParseExact(filterFrom, "yyyy-MM-dd", null);
+                    Filters.DateFrom = parsedFrom;
                 }
+                // The values above are read after the first render, so show them now.
+                StateHasChanged();
             }
             base.OnAfterRender(firstRender);
         }

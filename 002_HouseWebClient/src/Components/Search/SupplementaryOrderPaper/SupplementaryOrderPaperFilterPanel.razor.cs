@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
@@ -51,7 +52,7 @@ namespace HouseWeb.Client.Components.Search.SupplementaryOrderPaper
 
         /// <summary>
         /// Query values are read after the first render, so the first search may already be running
-        /// on the defaults when they arrive. Dates must be yyyy-MM-dd, or ParseExact throws.
+        /// on the defaults when they arrive. Dates must be yyyy-MM-dd, or they are ignored.
         /// </summary>
         protected override void OnAfterRender(bool firstRender)
         {
@@ -65,16 +66,18 @@ namespace HouseWeb.Client.Components.Search.SupplementaryOrderPaper
                 Filters.DatePeriod = HistoryService.GetQueryValue("Period");
 
                 var to = HistoryService.GetQueryValue("To");
-                if (!string.IsNullOrEmpty(to))
+                if (DateTime.TryParseExact(to, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedTo))
                 {
-                    Filters.DateTo = DateTime.ParseExact(to, "yyyy-MM-dd", null);
+                    Filters.DateTo = parsedTo;
                 }
 
                 var from = HistoryService.GetQueryValue("From");
-                if (!string.IsNullOrEmpty(from))
+                if (DateTime.TryParseExact(from, "yyyy-MM-dd", null, DateTimeStyles.None, out var parsedFrom))
                 {
-                    Filters.DateFrom = DateTime.ParseExact(from, "yyyy-MM-dd", null);
+                    Filters.DateFrom = parsedFrom;
                 }
+                // The values above are read after the first render, so show them now.
+                StateHasChanged();
             }
             base.OnAfterRender(firstRender);
         }
