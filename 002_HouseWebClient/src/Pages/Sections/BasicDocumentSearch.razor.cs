@@ -8,7 +8,7 @@ using Microsoft.JSInterop;
 
 namespace HouseWeb.Client.Pages.Sections;
 
-public partial class BasicDocumentSearch
+public partial class BasicDocumentSearch : IDisposable
 {
     [Parameter] public DocumentSet? DocumentSet { get; set; }
     [Parameter] public bool HideFilters { get; set; }
@@ -37,31 +37,31 @@ public partial class BasicDocumentSearch
     protected override async Task OnInitializedAsync()
     {
         // Redraws on a language change so labels switch without a new search.
-        Content.OnLanguageChange += _ =>
-        {
-            StateHasChanged();
-        };
+        Content.OnLanguageChange += HandleLanguageChange;
 
         await base.OnInitializedAsync();
     }
 
+    private void HandleLanguageChange(string language) => StateHasChanged();
+
+    public void Dispose() => Content.OnLanguageChange -= HandleLanguageChange;
+
     protected override async Task OnParametersSetAsync()
     {
-        // A new filter object replaces the old one on every parameter set, which drops any column,
-        // direction, page or page size chosen earlier.
-        _filters = new SearchFilters
-        {
-            DocumentPreset = DocumentSet.GetValueOrDefault()
-        };
+        // The preset is set on the same filter object on every parameter set, which keeps the
+        // default date sort and any column, direction, page or page size chosen earlier.
+        _filters.DocumentPreset = DocumentSet.GetValueOrDefault();
     }
 
-    protected override void OnAfterRender(bool firstRender)
+    protected override async Task OnAfterRenderAsync(bool firstRender)
     {
         if (firstRender)
         {
             // The first search starts only after the first render so the @ref targets exist; it
-            // runs without scrolling so the page does not jump on load.
-            Task.Run(() => DoSearch(false));
+            // runs without scrolling so the page does not jump on load. It yields first, so the
+            // filter panel reads the address before it, and a failure in it is reported.
+            await Task.Yield();
+            await DoSearch(false);
         }
     }
 

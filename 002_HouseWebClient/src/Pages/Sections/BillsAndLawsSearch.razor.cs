@@ -16,7 +16,7 @@ namespace HouseWeb.Client.Pages.Sections
     /// </summary>
     [Route("/")]
     [Route("/bills-and-laws")]
-    public class BillsAndLawsSearch : ComponentBase
+    public class BillsAndLawsSearch : ComponentBase, IDisposable
     {
         #region Services
 
@@ -157,21 +157,27 @@ namespace HouseWeb.Client.Pages.Sections
 
         protected override async Task OnInitializedAsync()
         {
-            // The handler is never detached, so the store keeps a reference to this component
-            // after it leaves the page.
-            Content.OnLanguageChange += (_) => { StateHasChanged(); };
+            // The handler is detached in Dispose, so the store lets go of this component when it
+            // leaves the page.
+            Content.OnLanguageChange += HandleLanguageChange;
 
             await base.OnInitializedAsync();
         }
 
-        protected override void OnAfterRender(bool firstRender)
+        private void HandleLanguageChange(string language) => StateHasChanged();
+
+        public void Dispose() => Content.OnLanguageChange -= HandleLanguageChange;
+
+        protected override async Task OnAfterRenderAsync(bool firstRender)
         {
             if (firstRender)
             {
                 // The first search runs after the first render, so the tabs have already reported
                 // their initial status. It runs without scrolling because the user has not asked
-                // for anything yet. The task is not awaited, so any failure in it goes unobserved.
-                Task.Run(() => DoSearch(scrollToTop: false));
+                // for anything yet. It yields first, so the filter panel reads the address before
+                // it, and it is awaited on the renderer, so a failure in it is reported.
+                await Task.Yield();
+                await DoSearch(scrollToTop: false);
             }
         }
         #endregion

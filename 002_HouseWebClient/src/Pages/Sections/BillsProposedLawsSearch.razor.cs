@@ -12,7 +12,7 @@ namespace HouseWeb.Client.Pages.Sections;
 /// Bills search with Current/Previous/All tabs on BillTab; the filter panel starts the first
 /// search once it has read the address.
 /// </summary>
-public partial class BillsProposedLawsSearch
+public partial class BillsProposedLawsSearch : IDisposable
 {
     private BillsProposedLawsFilterPanel _filterComponent;
 
@@ -40,7 +40,11 @@ public partial class BillsProposedLawsSearch
     private SearchTable _searchTable { get; set; }
     private SearchList _searchList { get; set; }
 
-    protected override void OnInitialized() => Content.OnLanguageChange += _ => StateHasChanged();
+    protected override void OnInitialized() => Content.OnLanguageChange += HandleLanguageChange;
+
+    private void HandleLanguageChange(string language) => StateHasChanged();
+
+    public void Dispose() => Content.OnLanguageChange -= HandleLanguageChange;
 
     private async Task HandleClear()
     {

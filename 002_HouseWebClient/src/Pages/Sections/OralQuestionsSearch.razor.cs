@@ -15,7 +15,7 @@ namespace HouseWeb.Client.Pages.Sections
     /// first search is started by the filter panel, since there is no OnAfterRender search here.
     /// </summary>
     [Route("/oral-questions")]
-    public class OralQuestionsSearch : ComponentBase
+    public class OralQuestionsSearch : ComponentBase, IDisposable
     {
         #region Services
 
@@ -172,10 +172,14 @@ namespace HouseWeb.Client.Pages.Sections
 
         protected override async Task OnInitializedAsync()
         {
-            Content.OnLanguageChange += (_) => { StateHasChanged(); };
+            Content.OnLanguageChange += HandleLanguageChange;
 
             await base.OnInitializedAsync();
         }
+
+        private void HandleLanguageChange(string language) => StateHasChanged();
+
+        public void Dispose() => Content.OnLanguageChange -= HandleLanguageChange;
       
         #endregion
 

@@ -11,7 +11,7 @@ using Microsoft.JSInterop;
 
 namespace HouseWeb.Client.Pages.Sections;
 
-public partial class PapersSearch {
+public partial class PapersSearch : IDisposable {
   private PapersFilterPanel _filterComponent;
 
   private (string, string)[] _tabValues = {
@@ -59,9 +59,13 @@ public partial class PapersSearch {
   private SearchList _searchList { get; set; }
 
   protected override async Task OnInitializedAsync() {
-    Content.OnLanguageChange += _ => StateHasChanged();
+    Content.OnLanguageChange += HandleLanguageChange;
     await base.OnInitializedAsync();
   }
+
+  private void HandleLanguageChange(string language) => StateHasChanged();
+
+  public void Dispose() => Content.OnLanguageChange -= HandleLanguageChange;
 
   /// <summary>
   ///   When one of the common buttons with default filtering has been

@@ -10,7 +10,7 @@ namespace HouseWeb.Client.Components.Search.Hansard;
 
 /// <summary>The search page component</summary>
 [Route("/hansard")]
-public class HansardSearch : ComponentBase
+public class HansardSearch : ComponentBase, IDisposable
 {
     /// <summary>IJSRuntime</summary>
     [Inject]
@@ -141,30 +141,35 @@ public class HansardSearch : ComponentBase
     protected override async Task OnInitializedAsync()
     {
         // Labels are translated at render time, so a language change only needs a re-render.
-        Content.OnLanguageChange += _ => StateHasChanged();
+        Content.OnLanguageChange += HandleLanguageChange;
         await base.OnInitializedAsync();
     }
+
+    private void HandleLanguageChange(string language) => StateHasChanged();
+
+    public void Dispose() => Content.OnLanguageChange -= HandleLanguageChange;
 
     /// <summary>Called right before initial render and on page change</summary>
     protected override async Task OnParametersSetAsync()
     {
-        // Every parameter update resets filters, sort and page to the defaults. Any state chosen
-        // by the user is dropped at that point.
-        _filters = new SearchFilters { DocumentPreset = DocumentSet.Hansard };
+        // Every parameter update sets the preset on the same filters, so the filters, sort and
+        // page chosen by the user stay.
+        _filters.DocumentPreset = DocumentSet.Hansard;
         isBillDetails = (BillId != Guid.Empty);
     }
 
     /// <summary>Called each time we render</summary>
     /// <param name="firstRender">True if it is the first time we have rendered</param>
-    protected override void OnAfterRender(bool firstRender)
+    protected override async Task OnAfterRenderAsync(bool firstRender)
     {
         // We should do initial search the first time we render
         if (firstRender)
         {
             // The initial search waits until after the first render so the filter panel reference
-            // exists. The search is not awaited, and DoSearch re-renders by itself once results
-            // arrive.
-            _ = Task.Run(async () => await DoSearch(false));
+            // exists, and yields so the panel reads the address first. DoSearch re-renders by
+            // itself once results arrive.
+            await Task.Yield();
+            await DoSearch(false);
         }
     }
 

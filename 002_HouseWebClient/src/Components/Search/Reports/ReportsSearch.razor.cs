@@ -26,7 +26,7 @@ using HouseWeb.Client.Components.Search.Listing;
 
 namespace HouseWeb.Client.Components.Search.Reports;
 
-public class ReportsSearch : ComponentBase
+public class ReportsSearch : ComponentBase, IDisposable
 {
     [Parameter]
     public HouseWeb.Core.Domain.Models.Document Bill { get; set; }
@@ -117,22 +117,23 @@ public class ReportsSearch : ComponentBase
     {        
         // The component subscribes for its lifetime so that text re-renders whenever the language
         // changes.
-        Content.OnLanguageChange += (_) => StateHasChanged();
+        Content.OnLanguageChange += HandleLanguageChange;
         await base.OnInitializedAsync();
     }
 
+    private void HandleLanguageChange(string language) => StateHasChanged();
+
+    public void Dispose() => Content.OnLanguageChange -= HandleLanguageChange;
+
     /// <summary>
     /// The first search runs only after the first render, so the component first draws with an
-    /// empty result set. It is started with Task.Run and not awaited, so OnAfterRender returns
-    /// before the report lookups finish, and the page does not scroll.
+    /// empty result set. It is awaited on the renderer, so a failed report lookup is reported,
+    /// and the page does not scroll.
     /// </summary>
-    protected override void OnAfterRender(bool firstRender)
+    protected override async Task OnAfterRenderAsync(bool firstRender)
     {
         if (firstRender)
-            Task.Run(async () =>
-            {
-                await DoSearch(scrollToTop: false, pageSize: 10);
-            });
+            await DoSearch(scrollToTop: false, pageSize: 10);
 
     }
 
@@ -223,9 +224,8 @@ public class ReportsSearch : ComponentBase
     }
 
     /// <summary>
-    /// Every report id on the bill is fetched one at a time, in list order. pageSize is stored in
-    /// the filters for the pagination control, but the list built here holds every report that
-    /// resolved, whatever the page size.
+    /// The report ids on the current page are fetched one at a time, in list order, so the list
+    /// built here holds the page's reports that resolved.
     /// </summary>
     async Task DoSearch(bool scrollToTop = true, int pageSize = 10)
     {
@@ -245,7 +245,7 @@ public class ReportsSearch : ComponentBase
             _results.Results = new List<SearchedItem>();
             if (reportIds.Count() > 0)
             {
-                foreach (var reportId in reportIds)
+                foreach (var reportId in reportIds.Skip((_filters.Page - 1) * pageSize).Take(pageSize))
                 {
                     var result = await Data.GetSelectCommitteeReportAsync(reportId);
                     if (result != null)

@@ -10,7 +10,7 @@ using HouseWeb.Core.Domain.Models.Search;
 
 namespace HouseWeb.Client.Components.Search.SubmissionsAndAdvice
 {
-    public partial class SubmissionsAndAdviceSearch
+    public partial class SubmissionsAndAdviceSearch : IDisposable
     {
         [Inject] private IJSRuntime JsRuntime { get; set; }
         [Inject] IDataStore Data { get; set; }
@@ -43,30 +43,34 @@ namespace HouseWeb.Client.Components.Search.SubmissionsAndAdvice
 
         protected override async Task OnInitializedAsync()
         {
-            Content.OnLanguageChange += _ => StateHasChanged();
+            Content.OnLanguageChange += HandleLanguageChange;
 
             await base.OnInitializedAsync();
         }
 
+        private void HandleLanguageChange(string language) => StateHasChanged();
+
+        public void Dispose() => Content.OnLanguageChange -= HandleLanguageChange;
+
         protected override async Task OnParametersSetAsync()
         {
-            _filters = new SearchFilters() { DocumentPreset = DocumentSet.SubmissionsAndAdvice };
             // OnParametersSetAsync runs on every parameter change from the parent, not just once,
-            // so each time it replaces _filters with a fresh preset-only instance and drops any
-            // keyword, dates, sort or page the user had set.
+            // so it sets the preset on the same filters and keeps any keyword, dates, sort or page
+            // the user had set.
+            _filters.DocumentPreset = DocumentSet.SubmissionsAndAdvice;
             isBillDetails = BillId != Guid.Empty;
         }
 
-        protected override void OnAfterRender(bool firstRender)
+        protected override async Task OnAfterRenderAsync(bool firstRender)
         {
 
             if (firstRender)
             {
                 // The first search starts only after the first render so the filter panel's own
                 // first-render pass can load query-string values into the shared filters first.
-                // Task.Run does not wait for that to finish, so which one happens first is not
-                // guaranteed.
-                _ = Task.Run(() => DoSearch(scrollToTop: false));
+                // Yielding lets that pass run before the search.
+                await Task.Yield();
+                await DoSearch(scrollToTop: false);
             }
         }
 

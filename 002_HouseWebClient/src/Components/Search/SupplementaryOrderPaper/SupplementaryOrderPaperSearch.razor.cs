@@ -9,7 +9,7 @@ using Microsoft.JSInterop;
 
 namespace HouseWeb.Client.Components.Search.SupplementaryOrderPaper
 {
-    public partial class SupplementaryOrderPaperSearch
+    public partial class SupplementaryOrderPaperSearch : IDisposable
     {
         /// <summary>
         /// Lists the supplementary order papers, either across all bills or, when BillId is set,
@@ -50,26 +50,32 @@ namespace HouseWeb.Client.Components.Search.SupplementaryOrderPaper
 
         protected override async Task OnInitializedAsync()
         {
-            Content.OnLanguageChange += _ => StateHasChanged();
+            Content.OnLanguageChange += HandleLanguageChange;
             await base.OnInitializedAsync();
         }
 
+        private void HandleLanguageChange(string language) => StateHasChanged();
+
+        public void Dispose() => Content.OnLanguageChange -= HandleLanguageChange;
+
         protected override async Task OnParametersSetAsync()
         {
-            // Every parameter update discards the current filters, so a keyword, sort or page the
-            // visitor set is lost when the parent re-renders with new parameters.
-            _filters = new SearchFilters { DocumentPreset = DocumentSet.SupplementaryOrderPapers };
+            // Every parameter update sets the preset on the same filters, so a keyword, sort or
+            // page the visitor set stays when the parent re-renders with new parameters.
+            _filters.DocumentPreset = DocumentSet.SupplementaryOrderPapers;
             // Guid.Empty counts as no bill, so the bill filter is only sent for a real id.
             isBillDetails = BillId != Guid.Empty;
         }
 
-        protected override void OnAfterRender(bool firstRender)
+        protected override async Task OnAfterRenderAsync(bool firstRender)
         {
             if (firstRender)
             {
                 // The first search runs after the first render so the filter panel has rendered
-                // and @ref fields are set. It is not awaited, so a failure here is not surfaced.
-                Task.Run(() => DoSearch(false, 10));
+                // and @ref fields are set. It yields so the panel reads the address first, and it
+                // is awaited, so a failure here is surfaced.
+                await Task.Yield();
+                await DoSearch(false, 10);
             }
         }
 

@@ -15,7 +15,7 @@ namespace HouseWeb.Client.Components.Search.Video;
 /// counts that in-memory copy without another fetch.
 /// </summary>
 [Route("/videos")]
-public class VideoSearch : ComponentBase
+public class VideoSearch : ComponentBase, IDisposable
 {
     #region Parameters
 
@@ -128,19 +128,24 @@ public class VideoSearch : ComponentBase
         {
             _rawResults = RawResults;
         }
-        // The handler is a lambda and is never removed, so the store keeps this component alive
-        // after disposal. It re-renders so labels follow a language change.
-        Content.OnLanguageChange += (_) => StateHasChanged();
+        // The handler is removed in Dispose, so the store lets go of this component. It
+        // re-renders so labels follow a language change.
+        Content.OnLanguageChange += HandleLanguageChange;
         await base.OnInitializedAsync();
     }
 
-    protected override void OnAfterRender(bool firstRender)
+    private void HandleLanguageChange(string language) => StateHasChanged();
+
+    public void Dispose() => Content.OnLanguageChange -= HandleLanguageChange;
+
+    protected override async Task OnAfterRenderAsync(bool firstRender)
     {
         if (firstRender)
         {
-            // Runs after the first render so the filter panel reference is already captured. The
-            // task is not awaited, so exceptions from this first search go unobserved.
-            _ = Task.Run(() => DoSearch(false, 10));
+            // Runs after the first render so the filter panel reference is already captured. It
+            // yields so the panel reads the address first, and exceptions from it are reported.
+            await Task.Yield();
+            await DoSearch(false, 10);
         }
         base.OnAfterRender(firstRender);
     }
