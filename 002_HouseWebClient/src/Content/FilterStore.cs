@@ -175,9 +175,8 @@ public class FilterStore : IFilterStore
                 .OrderByDescending(x => x.ElectionDate)
                 .Select(x => (x.NumberDateRangeDisplay??x.Number.ToString(), x.Number.ToString())).ToList() ?? ParliamentValues;
             // "All" is inserted after the list has been rebuilt. If the fetch returns null, the
-            // old list is kept, and that list already starts with "All", so a second "All" gets
-            // added each time.
-            ParliamentValues.Insert(0, ("All",""));
+            // old list is kept, and that list already starts with "All", so none is added.
+            if (all != null) ParliamentValues.Insert(0, ("All",""));
             
             ParliamentDateRanges = all?.Parliaments
                 .OrderByDescending(x => x.ElectionDate)

@@ -68,7 +68,7 @@ public class MenuStore : IMenuStore
         if (link.url.StartsWith("http")) return new Uri(link.url);
         
         // Local URL
-        return new UriBuilder(_language["websiteUrl"]) { Path = link.url }.Uri;
+        return new Uri(new Uri(_language["websiteUrl"]), link.url);
     }
     
 }

@@ -64,7 +64,7 @@ namespace HouseWeb.Client.Components.View.Bill
             builder.CloseElement();
         }
 
-        protected override async void OnParametersSet()
+        protected override async Task OnParametersSetAsync()
         {
             var filters = new SearchFilters()
             {
@@ -75,6 +75,8 @@ namespace HouseWeb.Client.Components.View.Bill
             // The search result arrives after the first render, so StateHasChanged below is needed
             // to show the submissions link.
             _results = await Data.V1SearchDocumentsAsync(filters);
+            // A search for a bill that has since been replaced leaves the newer bill's submission.
+            if (filters.BillId != Bill?.Id.ToString().ToUpper()) return;
             // Only the first matching result is used as the bill's submission.
             _submission = _results.Results.FirstOrDefault();
             _submissionsClosed = UpdateSubmissionClosed();
