@@ -1,5 +1,10 @@
+using System.Reflection;
 using AngleSharp.Dom;
 using Bunit;
+using HouseWeb.Client.Components.Search.Reports;
+using HouseWeb.Client;
+using HouseWeb.Client.Content;
+using HouseWeb.Client.Layout;
 using HouseWeb.Client.Components.Search.Hansard;
 using HouseWeb.Client.Components.Search.SubmissionsAndAdvice;
 using HouseWeb.Client.Components.Search.SupplementaryOrderPaper;
@@ -13,8 +18,7 @@ using Microsoft.JSInterop;
 namespace HouseWeb.Tests.Pages;
 
 /// <summary>
-/// Each search page's job as a user meets it. The pages whose first search is started with
-/// Task.Run off the renderer's thread are searched here through Apply, as a user searches again.
+/// Each search page's job as a user meets it.
 /// </summary>
 public class SearchPagesTests : ClientContext
 {
@@ -216,5 +220,78 @@ public class SearchPagesTests : ClientContext
         var search = cut.FindComponent<BasicDocumentSearch>().Instance;
         ((IRenderedComponent<Documents>)cut).Render(p => p.Add(x => x.Set, "MembersBillsBallot"));
         Assert.NotSame(search, cut.FindComponent<BasicDocumentSearch>().Instance);
+    }
+
+    [Theory]
+    [InlineData("/bills-and-laws?Keyword=health&To=2024/01/05", "health", "Displaying 1-1 of 1 for health")]
+    [InlineData("/bills-proposed-laws?Tab=All&Document=Members", null, "Displaying 1-1 of 1 for Documents (Members')")]
+    [InlineData("/bills-proposed-laws?Tab=All&Keyword=omnibus&From=bad", "omnibus", "Displaying 1-1 of 1 for omnibus")]
+    [InlineData("/oral-questions?From=5-1-2024", null, "Displaying 1-1 of 1")]
+    [InlineData("/papers?Tab=All&Keyword=report&To=2024-1-5", "report", "Displaying 1-7 of 7 for report")]
+    [InlineData("/documents/Papers?Keyword=report&To=bad", "report", "Displaying 1-7 of 7 for report")]
+    [InlineData("/hansard?Keyword=omnibus&From=2024.01.05", "omnibus", "Displaying 1-1 of 1 for omnibus")]
+    [InlineData("/submissions-and-advice?Keyword=water&To=bad", "water", "Displaying 1-2 of 2 for water")]
+    [InlineData("/supplementary-order-papers?Keyword=health&To=x", "health", "Displaying 1-1 of 1 for health")]
+    public void AnAddressFillsTheFiltersAndItsFirstSearchPassingOverABadDate(string address, string keyword, string summary)
+    {
+        var cut = RenderAt<App>(address);
+
+        WaitForSummary(cut, summary);
+        if (keyword != null) Assert.Equal(keyword, cut.Find("[data-test-ref=KeywordFilter]").GetAttribute("value"));
+    }
+
+    [Fact]
+    public async Task ABillsReportsAreListedTenToAPageAndTheirFiltersReadABadDateAsNone()
+    {
+        Navigation.NavigateTo("/v/Bill?To=bad");
+        var bill = await Service<IDataStore>().GetDocumentAsync("1b000000-0000-4000-8000-000000000001", Core.Domain.Models.DocumentType.Bill);
+        bill.SelectCommitteeInfo.ReportIds = string.Join(",", Enumerable.Repeat(bill.SelectCommitteeInfo.ReportIds, 6));
+        var cut = Render<ReportsSearch>(p => p.Add(x => x.Bill, bill));
+        cut.WaitForAssertion(() => Assert.Equal(10, cut.FindAll("table tbody tr").Count), Wait);
+
+        await cut.InvokeAsync(() => cut.FindAll(".page-link").First(e => e.TextContent.Trim() == "2").Click());
+
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("table tbody tr").Count), Wait);
+    }
+
+    private async Task SortThenTakeParametersAgain<T>() where T : IComponent
+    {
+        var cut = (IRenderedComponent<IComponent>)Render<T>();
+        cut.WaitForElement("table tbody tr", Wait);
+
+        await cut.InvokeAsync(() => cut.Find("th [role=button]").Click());
+        cut.WaitForAssertion(() => Assert.Equal("ascending", cut.Find("th").GetAttribute("aria-sort")), Wait);
+        ((IRenderedComponent<T>)cut).Render();
+
+        Assert.Equal("ascending", cut.Find("th").GetAttribute("aria-sort"));
+    }
+
+    [Fact]
+    public async Task SearchesKeepTheirSortWhenTheirParentPassesParametersAgain()
+    {
+        await SortThenTakeParametersAgain<HansardSearch>();
+        await SortThenTakeParametersAgain<SubmissionsAndAdviceSearch>();
+        await SortThenTakeParametersAgain<SupplementaryOrderPaperSearch>();
+        await SortThenTakeParametersAgain<BasicDocumentSearch>();
+    }
+
+    [Fact]
+    public void PagesLetGoOfTheLanguageStoreWhenTheyAreLeft()
+    {
+        var store = Service<ILanguageStore>();
+        var handlers = typeof(LanguageStore).GetField(nameof(store.OnLanguageChange), BindingFlags.Instance | BindingFlags.NonPublic)!;
+        var cut = RenderAt<App>("/bills-and-laws");
+        foreach (var address in new[] { "/bills-proposed-laws", "/oral-questions", "/papers", "/documents/Papers", "/v/Bill/1b000000-0000-4000-8000-000000000001" })
+        {
+            cut.InvokeAsync(() => Navigation.NavigateTo(address));
+            cut.WaitForAssertion(() => Assert.DoesNotContain("Loading...", cut.Markup), Wait);
+        }
+        cut.WaitForAssertion(() => Assert.Contains("Select committee reports", cut.Markup), Wait);
+        Assert.Contains(((Delegate)handlers.GetValue(store)!).GetInvocationList(), h => h.Target is ReportsSearch);
+
+        cut.InvokeAsync(() => Navigation.NavigateTo("/nowhere"));
+
+        cut.WaitForAssertion(() => Assert.Contains("Sorry, there is nothing at this address.", cut.Markup), Wait);
+        Assert.All(((Delegate)handlers.GetValue(store)!).GetInvocationList(), h => Assert.IsType<MainLayout>(h.Target));
     }
 }

@@ -25,7 +25,7 @@ public class ViewDocumentTests : ClientContext
         cut.FindAll(selector).Select(e => e.TextContent.Trim());
 
     [Fact]
-    public async Task BillShowsHeaderTimelineDivisionAndLinks()
+    public void BillShowsHeaderTimelineDivisionAndLinks()
     {
         var cut = View("Bill", Id("1b", 1));
         var addresses = Service<IBaseAddressesStore>();
@@ -48,15 +48,9 @@ public class ViewDocumentTests : ClientContext
         Assert.Equal("TXT 0.00MB", cut.Find(".view-attachment .fst-italic").TextContent);
         Assert.Equal("3", cut.FindAll("th").Single(th => th.TextContent == "Number of supporting MPs (Total):").NextElementSibling!.TextContent);
 
-        // The reports are fetched on a pool thread, whose redraw bUnit refuses; a sort redraws what has arrived.
         var reports = cut.FindComponent<ReportsSearch>();
-        for (var tries = 0; tries < 100 && reports.FindAll("table tbody a").Count == 0; tries++)
-        {
-            await Task.Delay(100);
-            await reports.InvokeAsync(() => reports.FindAll("th [role=button]").First(b => b.TextContent.Trim() == "Title").Click());
-        }
-        Assert.Equal(addresses.GetSelectCommittees().TrimEnd('/') + "/report/" + Id("9d", 1),
-            reports.FindAll("table tbody a").First(a => a.TextContent.Contains("interim report")).GetAttribute("href"));
+        reports.WaitForAssertion(() => Assert.Equal(addresses.GetSelectCommittees().TrimEnd('/') + "/report/" + Id("9d", 1),
+            reports.FindAll("table tbody a").First(a => a.TextContent.Contains("interim report")).GetAttribute("href")), Wait);
     }
 
     [Fact]
