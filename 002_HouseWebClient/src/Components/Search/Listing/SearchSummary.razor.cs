@@ -242,7 +242,7 @@ public class SearchSummary : ComponentBase
         return "Documents (" + string.Join(", ", doctypes) + ")";
     }
 
-    private async void HandleClear()
+    private async Task HandleClear()
     {
         // The value passed is always 0. Without a listener, clicking does nothing.
         if (OnClear.HasDelegate) await OnClear.InvokeAsync(0);
