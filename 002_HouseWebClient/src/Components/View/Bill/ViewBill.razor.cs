@@ -72,8 +72,8 @@ namespace HouseWeb.Client.Components.View.Bill
                 BillId = Bill?.Id.ToString().ToUpper()
             };
 
-            // The search result arrives after the first render, so StateHasChanged below is needed
-            // to show the submissions link.
+            // The search result arrives after the first render; StateHasChanged below shows the
+            // submissions link.
             _results = await Data.V1SearchDocumentsAsync(filters);
             // A search for a bill that has since been replaced leaves the newer bill's submission.
             if (filters.BillId != Bill?.Id.ToString().ToUpper()) return;
