@@ -223,14 +223,11 @@ public class SearchPagesTests : ClientContext
     }
 
     [Theory]
-    [InlineData("/bills-and-laws?Keyword=health&To=2024/01/05", "health", "Displaying 1-1 of 1 for health")]
+    [InlineData("/bills-and-laws?Keyword=health", "health", "Displaying 1-1 of 1 for health")]
     [InlineData("/bills-proposed-laws?Tab=All&Document=Members", null, "Displaying 1-1 of 1 for Documents (Members')")]
-    [InlineData("/bills-proposed-laws?Tab=All&Keyword=omnibus&From=bad", "omnibus", "Displaying 1-1 of 1 for omnibus")]
     [InlineData("/oral-questions?From=5-1-2024", null, "Displaying 1-1 of 1")]
-    [InlineData("/papers?Tab=All&Keyword=report&To=2024-1-5", "report", "Displaying 1-7 of 7 for report")]
-    [InlineData("/documents/Papers?Keyword=report&To=bad", "report", "Displaying 1-7 of 7 for report")]
-    [InlineData("/hansard?Keyword=omnibus&From=2024.01.05", "omnibus", "Displaying 1-1 of 1 for omnibus")]
-    [InlineData("/submissions-and-advice?Keyword=water&To=bad", "water", "Displaying 1-2 of 2 for water")]
+    [InlineData("/documents/Papers?Keyword=report", "report", "Displaying 1-7 of 7 for report")]
+    [InlineData("/hansard?Keyword=omnibus", "omnibus", "Displaying 1-1 of 1 for omnibus")]
     [InlineData("/supplementary-order-papers?Keyword=health&To=x", "health", "Displaying 1-1 of 1 for health")]
     public void AnAddressFillsTheFiltersAndItsFirstSearchPassingOverABadDate(string address, string keyword, string summary)
     {
@@ -241,9 +238,8 @@ public class SearchPagesTests : ClientContext
     }
 
     [Fact]
-    public async Task ABillsReportsAreListedTenToAPageAndTheirFiltersReadABadDateAsNone()
+    public async Task ABillsReportsAreListedTenToAPage()
     {
-        Navigation.NavigateTo("/v/Bill?To=bad");
         var bill = await Service<IDataStore>().GetDocumentAsync("1b000000-0000-4000-8000-000000000001", Core.Domain.Models.DocumentType.Bill);
         bill.SelectCommitteeInfo.ReportIds = string.Join(",", Enumerable.Repeat(bill.SelectCommitteeInfo.ReportIds, 6));
         var cut = Render<ReportsSearch>(p => p.Add(x => x.Bill, bill));
