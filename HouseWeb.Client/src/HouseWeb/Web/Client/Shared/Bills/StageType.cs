@@ -1,5 +1,3 @@
-using Microsoft.AspNetCore.Components;
-
 namespace HouseWeb.Web.Client.Shared.Bills
 {
     /// <summary>
