@@ -14,10 +14,10 @@ public partial class BasicDocumentSearch : IDisposable
     [Parameter] public bool HideFilters { get; set; }
     [Parameter] public bool ShowViewAll { get; set; }
 
-    [Parameter] public (string Title, string Value)[] TabValues { get; set; } = Array.Empty<(string, string)>();
+    [Parameter] public (string Tab, string Label)[] TabValues { get; set; } = Array.Empty<(string, string)>();
 
     [Parameter]
-    public (string Label, SearchColumn Value, bool Sortable)[] Columns { get; set; } = new[]
+    public (string Label, SearchColumn Column, bool Sortable)[] Columns { get; set; } = new[]
     {
         ("Title", SearchColumn.Title, true),
         ("Date", SearchColumn.Date, true)

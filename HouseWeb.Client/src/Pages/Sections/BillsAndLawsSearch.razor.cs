@@ -37,24 +37,24 @@ namespace HouseWeb.Client.Pages.Sections
         /// Each pair is the tab key and its label. HandleTabInitialized matches on the first item,
         /// so a key renamed here falls into its default branch and searches all bills.
         /// </summary>
-        ValueTuple<string, string>[] _tabValues = new[]
+        (string Tab, string Label)[] _tabValues =
         {
-            new ValueTuple<string, string>("Current", "Current Bills"),
-            new ValueTuple<string, string>("Previous", "Previous Bills"),
-            new ValueTuple<string, string>("All", "All Bills"),
+            ("Current", "Current Bills"),
+            ("Previous", "Previous Bills"),
+            ("All", "All Bills"),
         };
 
         /// <summary>
         /// Each tuple is the column label, the column the service sorts on, and a flag passed on to
         /// SearchTable and SearchList.
         /// </summary>
-        ValueTuple<string, SearchColumn, bool>[] _columns = new[]
+        (string Label, SearchColumn Column, bool Sortable)[] _columns =
         {
-            new ValueTuple<string, SearchColumn, bool>("Title", SearchColumn.Title, true),
-            new ValueTuple<string, SearchColumn, bool>("Bill no.", SearchColumn.BillNumber, false),
-            new ValueTuple<string, SearchColumn, bool>("Stage", SearchColumn.Stage, false),
-            new ValueTuple<string, SearchColumn, bool>("Last activity", SearchColumn.LastModified, true),
-            new ValueTuple<string, SearchColumn, bool>("Committee", SearchColumn.Committee, true)
+            ("Title", SearchColumn.Title, true),
+            ("Bill no.", SearchColumn.BillNumber, false),
+            ("Stage", SearchColumn.Stage, false),
+            ("Last activity", SearchColumn.LastModified, true),
+            ("Committee", SearchColumn.Committee, true)
         };
 
         /// <summary>

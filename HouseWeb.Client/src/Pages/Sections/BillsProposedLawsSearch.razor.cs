@@ -18,7 +18,7 @@ public partial class BillsProposedLawsSearch : IDisposable
 
     private (string, string)[] _tabValues = { ("Current", "Current Bills"), ("Previous", "Previous Bills"), ("All", "All Bills") };
 
-    private (string Title, SearchColumn Id, bool Orderable)[] _columns =
+    private (string Label, SearchColumn Column, bool Sortable)[] _columns =
     {
         ("Title", SearchColumn.Title, true),
         ("Bill no.", SearchColumn.BillNumber, true),

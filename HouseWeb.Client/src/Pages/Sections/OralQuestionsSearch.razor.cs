@@ -32,11 +32,11 @@ namespace HouseWeb.Client.Pages.Sections
 
         #region Values
 
-        ValueTuple<string, string>[] _tabValues = new[]
+        (string Tab, string Label)[] _tabValues =
         {
-            new ValueTuple<string, string>("Current", "Current Parliament"),
-            new ValueTuple<string, string>("Previous", "Previous Parliament"),
-            new ValueTuple<string, string>("All", "All Parliaments"),
+            ("Current", "Current Parliament"),
+            ("Previous", "Previous Parliament"),
+            ("All", "All Parliaments"),
         };
 
         /// <summary>
@@ -53,9 +53,9 @@ namespace HouseWeb.Client.Pages.Sections
         /// By default only the Title column is shown; a parent can pass a wider column set.
         /// </summary>
         [Parameter]
-        public ValueTuple<string, SearchColumn, bool>[] Columns { get; set; } = new[]
-{
-            new ValueTuple<string, SearchColumn, bool>("Title", SearchColumn.Title, true)
+        public (string Label, SearchColumn Column, bool Sortable)[] Columns { get; set; } =
+        {
+            ("Title", SearchColumn.Title, true)
         };
 
         [Parameter]

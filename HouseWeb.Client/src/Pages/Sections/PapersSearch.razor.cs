@@ -27,7 +27,7 @@ public partial class PapersSearch : IDisposable {
   /// <summary>
   ///   Columns to display on the search results.
   /// </summary>
-  private (string Title, SearchColumn Id, bool Orderable)[] _columns = {
+  private (string Label, SearchColumn Column, bool Sortable)[] _columns = {
     ("Title", SearchColumn.Title, true),
 
     ("Document type", SearchColumn.SubType, true),

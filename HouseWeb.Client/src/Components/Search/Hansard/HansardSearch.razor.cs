@@ -31,7 +31,7 @@ public class HansardSearch : ComponentBase, IDisposable
 
     /// <summary>The columns that can be displayed</summary>
     [Parameter]
-    public (string Label, SearchColumn Column, bool Visible)[] Columns { get; set; } = new[]
+    public (string Label, SearchColumn Column, bool Sortable)[] Columns { get; set; } = new[]
         {
             ("Title", SearchColumn.Title, true),
             ("Document Type", SearchColumn.Document, true),

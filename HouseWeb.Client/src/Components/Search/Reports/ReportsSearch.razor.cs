@@ -142,7 +142,7 @@ public class ReportsSearch : ComponentBase, IDisposable
     /// <summary>
     ///     Gets or sets the columns used for searching reports.
     /// </summary>
-    [Parameter] public (string ColumnTitle, SearchColumn Column, bool SupportsSorting)[] Columns { get; set; } = new (string ColumnTitle, SearchColumn Column, bool SupportsSorting)[]
+    [Parameter] public (string Label, SearchColumn Column, bool Sortable)[] Columns { get; set; } = new (string Label, SearchColumn Column, bool Sortable)[]
     {
         ("Title", SearchColumn.Title, true),
         ("Committee", SearchColumn.Committee, true),        

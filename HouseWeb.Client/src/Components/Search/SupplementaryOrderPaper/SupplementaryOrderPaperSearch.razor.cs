@@ -19,7 +19,7 @@ namespace HouseWeb.Client.Components.Search.SupplementaryOrderPaper
         [Inject] private IDataStore Data { get; set; }
         [Inject] private ILanguageStore Content { get; set; }
         [Parameter] public DocumentSet DocumentSet { get; set; } = DocumentSet.SupplementaryOrderPapers;
-        [Parameter] public (string Title, SearchColumn Property, bool IsHtml)[] Columns { get; set; } =
+        [Parameter] public (string Label, SearchColumn Column, bool Sortable)[] Columns { get; set; } =
         {
             ("AP", SearchColumn.SOP, true),
             ("Related Bill", SearchColumn.BillName, true),
