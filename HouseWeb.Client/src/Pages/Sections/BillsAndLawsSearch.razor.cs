@@ -122,7 +122,7 @@ namespace HouseWeb.Client.Pages.Sections
             builder.OpenComponent<SearchTable>(30);
             builder.AddAttribute(31, "Filters", _filters);
             builder.AddAttribute(32, "Data", _results);
-            builder.AddAttribute(33, "Columns", (IList<(string, SearchColumn, bool)>)_columns);
+            builder.AddAttribute(33, "Columns", _columns);
             builder.AddAttribute(34, "OnSort", EventCallback.Factory.Create<(SearchColumn, SearchDirection)>(this, HandleSort));
             builder.CloseComponent();
             builder.CloseElement();
@@ -133,7 +133,7 @@ namespace HouseWeb.Client.Pages.Sections
             builder.OpenComponent<SearchList>(38);
             builder.AddAttribute(39, "Filters", _filters);
             builder.AddAttribute(40, "Data", _results);
-            builder.AddAttribute(41, "Columns", (IList<(string, SearchColumn, bool)>)_columns);
+            builder.AddAttribute(41, "Columns", _columns);
             builder.AddAttribute(42, "OnSort", EventCallback.Factory.Create<(SearchColumn, SearchDirection)>(this, HandleSort));
             builder.CloseComponent();
             builder.CloseElement();

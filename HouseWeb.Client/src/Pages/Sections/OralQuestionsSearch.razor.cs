@@ -131,7 +131,7 @@ namespace HouseWeb.Client.Pages.Sections
             builder.OpenComponent<SearchTable>(32);
             builder.AddAttribute(33, "Filters", _filters);
             builder.AddAttribute(34, "Data", _results);
-            builder.AddAttribute(35, "Columns", (IList<(string, SearchColumn, bool)>)Columns);
+            builder.AddAttribute(35, "Columns", Columns);
             builder.AddAttribute(36, "OnSort", EventCallback.Factory.Create<(SearchColumn, SearchDirection)>(this, HandleSort));
             // These references are used only so DoSearch can move focus to the first result after
             // a scrolling search.
@@ -145,7 +145,7 @@ namespace HouseWeb.Client.Pages.Sections
             builder.OpenComponent<SearchList>(41);
             builder.AddAttribute(42, "Filters", _filters);
             builder.AddAttribute(43, "Data", _results);
-            builder.AddAttribute(44, "Columns", (IList<(string, SearchColumn, bool)>)Columns);
+            builder.AddAttribute(44, "Columns", Columns);
             builder.AddAttribute(45, "OnSort", EventCallback.Factory.Create<(SearchColumn, SearchDirection)>(this, HandleSort));
             builder.AddComponentReferenceCapture(46, component => { _searchList = (SearchList)component; });
             builder.CloseComponent();

@@ -167,8 +167,8 @@ namespace HouseWeb.Client.Components.Search.BillsProposedLaws
         /// </summary>
         private EventCallback<SearchFilters> BindFilters()
         {
-            return EventCallback.Factory.Create<SearchFilters>((object)this,
-                RuntimeHelpers.CreateInferredEventCallback<SearchFilters>((object)this, __value => Filters = __value, Filters));
+            return EventCallback.Factory.Create<SearchFilters>(this,
+                RuntimeHelpers.CreateInferredEventCallback<SearchFilters>(this, __value => Filters = __value, Filters));
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
@@ -176,8 +176,8 @@ namespace HouseWeb.Client.Components.Search.BillsProposedLaws
             // The EditForm's model is Filters, so validation and the submit button both act on
             // this one instance.
             __builder.OpenComponent<EditForm>(0);
-            __builder.AddAttribute(1, "Model", (object)Filters);
-            __builder.AddAttribute(2, "OnValidSubmit", EventCallback.Factory.Create<EditContext>((object)this, new Func<Task>(HandleApply)));
+            __builder.AddAttribute(1, "Model", Filters);
+            __builder.AddAttribute(2, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleApply));
             __builder.AddAttribute(3, "ChildContent", (RenderFragment<EditContext>)(context => __builder2 =>
             {
                 __builder2.OpenComponent<FluentValidationValidator>(4);
@@ -190,7 +190,7 @@ namespace HouseWeb.Client.Components.Search.BillsProposedLaws
                 __builder2.OpenElement(9, "button");
                 __builder2.AddAttribute(10, "type", "button");
                 __builder2.AddAttribute(11, "class", "btn btn-link theme-link btn-icon toggle-button");
-                __builder2.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>((object)this, new Action(toggleMobileView)));
+                __builder2.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, toggleMobileView));
                 __builder2.AddAttribute(13, "b-ul6rxzf3tj");
                 __builder2.AddMarkupContent(14, "<ion-icon aria-hidden=\"true\" class=\"toggle-button-icon\" name=\"options-outline\" b-ul6rxzf3tj></ion-icon>");
                 __builder2.OpenElement(15, "span");
@@ -238,8 +238,8 @@ namespace HouseWeb.Client.Components.Search.BillsProposedLaws
                 __builder2.AddAttribute(47, "name", "filters.Keyword");
                 __builder2.AddAttribute(48, "data-test-ref", "KeywordFilter");
                 __builder2.AddAttribute(49, "Value", Filters.Keyword);
-                __builder2.AddAttribute(50, "ValueChanged", EventCallback.Factory.Create<string>((object)this,
-                    RuntimeHelpers.CreateInferredEventCallback<string>((object)this, __value => Filters.Keyword = __value, Filters.Keyword)));
+                __builder2.AddAttribute(50, "ValueChanged", EventCallback.Factory.Create<string>(this,
+                    RuntimeHelpers.CreateInferredEventCallback<string>(this, __value => Filters.Keyword = __value, Filters.Keyword)));
                 __builder2.AddAttribute(51, "ValueExpression", (Expression<Func<string>>)(() => Filters.Keyword));
                 __builder2.CloseComponent();
                 __builder2.CloseElement();
@@ -248,28 +248,28 @@ namespace HouseWeb.Client.Components.Search.BillsProposedLaws
 
                 __builder2.OpenComponent<SearchFilterDateRange>(53);
                 __builder2.AddAttribute(54, "IsParliamentLocked", false);
-                __builder2.AddAttribute(55, "Filters", (object)Filters);
+                __builder2.AddAttribute(55, "Filters", Filters);
                 __builder2.AddAttribute(56, "FiltersChanged", BindFilters());
                 __builder2.AddComponentReferenceCapture(57, __value => _childDateRange = (SearchFilterDateRange)__value);
                 __builder2.CloseComponent();
                 __builder2.AddMarkupContent(58, "\n            \n            ");
 
                 __builder2.OpenComponent<SearchFilterDocumentType>(59);
-                __builder2.AddAttribute(60, "Values", (object)(IList<(string, string)>)FilterLists.DocumentTypes_Bills);
-                __builder2.AddAttribute(61, "Filters", (object)Filters);
+                __builder2.AddAttribute(60, "Values", FilterLists.DocumentTypes_Bills);
+                __builder2.AddAttribute(61, "Filters", Filters);
                 __builder2.AddAttribute(62, "FiltersChanged", BindFilters());
                 __builder2.CloseComponent();
                 __builder2.AddMarkupContent(63, "\n\n            ");
 
                 __builder2.OpenComponent<SearchFilterCommittees>(64);
-                __builder2.AddAttribute(65, "CommitteeRanges", (object)FilterLists.ParliamentCommitteeRanges_Bills);
-                __builder2.AddAttribute(66, "Filters", (object)Filters);
+                __builder2.AddAttribute(65, "CommitteeRanges", FilterLists.ParliamentCommitteeRanges_Bills);
+                __builder2.AddAttribute(66, "Filters", Filters);
                 __builder2.AddAttribute(67, "FiltersChanged", BindFilters());
                 __builder2.CloseComponent();
                 __builder2.AddMarkupContent(68, "\n\n            ");
 
                 __builder2.OpenComponent<SearchFilterBillStage>(69);
-                __builder2.AddAttribute(70, "Filters", (object)Filters);
+                __builder2.AddAttribute(70, "Filters", Filters);
                 __builder2.AddAttribute(71, "FiltersChanged", BindFilters());
                 __builder2.CloseComponent();
                 __builder2.AddMarkupContent(72, "\n           \n\n            ");

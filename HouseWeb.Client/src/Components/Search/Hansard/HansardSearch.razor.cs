@@ -107,7 +107,7 @@ public class HansardSearch : ComponentBase, IDisposable
         builder.OpenComponent<SearchTable>(25);
         builder.AddAttribute(26, "Filters", _filters);
         builder.AddAttribute(27, "Data", _results);
-        builder.AddAttribute(28, "Columns", (IList<(string, SearchColumn, bool)>)Columns);
+        builder.AddAttribute(28, "Columns", Columns);
         builder.AddAttribute(29, "OnSort", EventCallback.Factory.Create<(SearchColumn, SearchDirection)>(this, HandleSort));
         builder.CloseComponent();
         builder.CloseElement();
@@ -117,7 +117,7 @@ public class HansardSearch : ComponentBase, IDisposable
         builder.OpenComponent<SearchList>(32);
         builder.AddAttribute(33, "Filters", _filters);
         builder.AddAttribute(34, "Data", _results);
-        builder.AddAttribute(35, "Columns", (IList<(string, SearchColumn, bool)>)Columns);
+        builder.AddAttribute(35, "Columns", Columns);
         builder.AddAttribute(36, "OnSort", EventCallback.Factory.Create<(SearchColumn, SearchDirection)>(this, HandleSort));
         builder.CloseComponent();
         builder.CloseElement();

@@ -82,8 +82,7 @@ public class SearchSummary : ComponentBase
         if (ShowRSS)
         {
             builder.OpenComponent<RssButton>(29);
-            // A null preset is passed as null rather than being left out of the parameters.
-            builder.AddAttribute(30, "DocumentSet", (DocumentSet?)Filters.DocumentPreset);
+            builder.AddAttribute(30, "DocumentSet", Filters.DocumentPreset);
             builder.CloseComponent();
         }
         if (ShowNotifications)

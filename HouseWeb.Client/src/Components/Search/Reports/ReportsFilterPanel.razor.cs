@@ -53,7 +53,7 @@ namespace HouseWeb.Client.Components.Search.Reports
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<EditForm>(0);
-            builder.AddAttribute(1, "Model", (object)Filters);
+            builder.AddAttribute(1, "Model", Filters);
             builder.AddAttribute(2, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleApply));
             // EditForm supplies the EditContext. The validator placed first inside it makes
             // OnValidSubmit run HandleApply only when validation passes.

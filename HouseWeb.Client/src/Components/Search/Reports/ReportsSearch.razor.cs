@@ -81,7 +81,7 @@ public class ReportsSearch : ComponentBase, IDisposable
         builder.OpenComponent<SearchTable>(23);
         builder.AddAttribute(24, "Filters", _filters);
         builder.AddAttribute(25, "Data", _results);
-        builder.AddAttribute(26, "Columns", (IList<(string, SearchColumn, bool)>)Columns);
+        builder.AddAttribute(26, "Columns", Columns);
         builder.AddAttribute(27, "OnSort", EventCallback.Factory.Create<(SearchColumn, SearchDirection)>(this, HandleSort));
         builder.CloseComponent();
         builder.CloseElement();
@@ -92,7 +92,7 @@ public class ReportsSearch : ComponentBase, IDisposable
         builder.OpenComponent<SearchList>(31);
         builder.AddAttribute(32, "Filters", _filters);
         builder.AddAttribute(33, "Data", _results);
-        builder.AddAttribute(34, "Columns", (IList<(string, SearchColumn, bool)>)Columns);
+        builder.AddAttribute(34, "Columns", Columns);
         builder.AddAttribute(35, "OnSort", EventCallback.Factory.Create<(SearchColumn, SearchDirection)>(this, HandleSort));
         builder.CloseComponent();
         builder.CloseElement();
