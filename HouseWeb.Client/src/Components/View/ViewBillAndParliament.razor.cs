@@ -24,6 +24,6 @@ public partial class ViewBillAndParliament {
   ///   The list of Members to display.
   /// </summary>
   private IList<Member> Members() {
-    return Document?.Members.ToList() ?? Enumerable.ToList(System.Array.Empty<Member>());
+    return Document?.Members.ToList() ?? new List<Member>();
   }
 }

@@ -80,12 +80,9 @@ namespace HouseWeb.Client.Components.Search.Filters
                 // case the periods are limited by how long ago it began.
                 if (IsParliamentLocked)
                 {
-                    DateTime now = DateTime.Now;
-                    // A null RestrictedFrom makes timeSince and daysSince null, so only the empty
-                    // and "0" entries pass the filter.
-                    TimeSpan? timeSince = now - RestrictedFrom;
-                    int? daysSince = timeSince.HasValue ? timeSince.GetValueOrDefault().Days : 
-                        default(int?);
+                    // A null RestrictedFrom makes daysSince null, so only the empty and "0" entries
+                    // pass the filter.
+                    int? daysSince = (DateTime.Now - RestrictedFrom)?.Days;
                     // Other values must parse as whole day counts, or int.Parse throws. Example:
                     // begun 40 days ago, "30" is kept and "90" is dropped.
                     return FilterLists.DatePeriods.Where(x => x.Item2 == "" || x.Item2 == "0" 

@@ -182,7 +182,7 @@ public class SearchSummary : ComponentBase
         // "Terminated" is shown as-is without a lookup. Other stages that have no match give a
         // null Key and are omitted.
         if (Filters.BillStage == "Terminated") return "Terminated";
-        return FilterLists.BillStages.FirstOrDefault(x => x.Value == Filters.BillStage).Key ?? null;
+        return FilterLists.BillStages.FirstOrDefault(x => x.Value == Filters.BillStage).Key;
     }
 
     private string BuildParliamentSummary()
@@ -213,8 +213,8 @@ public class SearchSummary : ComponentBase
         var restrictedFromMatches = Filters.RestrictedFrom != null && Filters.RestrictedFrom == Filters.DateFrom;
         var restrictedToMatches = Filters.RestrictedTo != null && Filters.RestrictedTo == Filters.DateTo;
 
-        var applyFrom = Filters.DateFrom != null && !(restrictedFromMatches && restrictedFromMatches);
-        var applyTo = Filters.DateTo != null && !(restrictedToMatches && restrictedToMatches);
+        var applyFrom = Filters.DateFrom != null && !restrictedFromMatches;
+        var applyTo = Filters.DateTo != null && !restrictedToMatches;
 
         if (applyFrom && applyTo)
             return Filters.DateFrom.Value.ToString("dd MMM yyyy") + " - " + Filters.DateTo.Value.ToString("dd MMM yyyy");
@@ -228,9 +228,8 @@ public class SearchSummary : ComponentBase
 
     private string BuildCommitteeSummary()
     {
-        var sg = FilterLists.ParliamentCommitteeRanges_Bills[string.Empty]
+        return FilterLists.ParliamentCommitteeRanges_Bills[string.Empty]
             .Where(x => x.Value == Filters.SelectCommittee).Select(x => x.Key).FirstOrDefault();
-        return sg;
     }
 
     private string BuildDocumentTypeSummary()

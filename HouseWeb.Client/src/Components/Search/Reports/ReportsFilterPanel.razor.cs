@@ -10,7 +10,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using ValueTuple = System.ValueTuple;
 using HouseWeb.Client.Components.Search.Filters;
 using System.Web;
 using Microsoft.AspNetCore.WebUtilities;
