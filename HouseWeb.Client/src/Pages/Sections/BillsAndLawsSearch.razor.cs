@@ -257,8 +257,8 @@ namespace HouseWeb.Client.Pages.Sections
 
             _results = await Data.SearchDocumentsAsync(_filters);
 
-            // This is needed when the search runs from Task.Run after first render, which is not
-            // an event callback and so does not re-render by itself.
+            // This is needed when the search runs from OnAfterRenderAsync, which is not an event
+            // callback and so does not re-render by itself.
             StateHasChanged();
 
             if (scrollToTop)

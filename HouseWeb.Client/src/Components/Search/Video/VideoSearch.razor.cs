@@ -201,7 +201,7 @@ public class VideoSearch : ComponentBase, IDisposable
         _filters.IncludeBillStages = true;
         // With a null BillId, ToString on the nullable gives an empty string, so the fetch gets ""
         // rather than null.
-        string billId = BillId.ToString() ?? string.Empty;
+        string billId = BillId.ToString();
 
         // The fetch and the filter-list rebuild happen only once. A RawResults parameter is copied
         // in, but the flag stays false, so it is still replaced by a fetch.
@@ -259,9 +259,9 @@ public class VideoSearch : ComponentBase, IDisposable
         {
             return;
         }
-        foreach(KeyValuePair<string,string> subject in videoList)
+        foreach(KeyValuePair<string,string> pair in videoList)
         {
-           (string, string) tuple = new(subject.Key, subject.Key);
+           (string, string) tuple = new(pair.Key, pair.Key);
             if(!filterList.Contains(tuple))
             {
                 filterList.Add(tuple);
@@ -294,7 +294,7 @@ public class VideoSearch : ComponentBase, IDisposable
         }
         if (!string.IsNullOrEmpty(_filters.BillStage))
         {
-            _results.Results = _results.Results.Where(video => video.State.Where(person => person.Key == _filters.BillStage).Count() > 0).ToList();
+            _results.Results = _results.Results.Where(video => video.State.Where(state => state.Key == _filters.BillStage).Count() > 0).ToList();
         }
         // The total counts every match, not one page. The pager splits it, for example 23 matches
         // at 10 per page gives 3 pages.
