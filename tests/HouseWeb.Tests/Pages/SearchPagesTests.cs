@@ -33,6 +33,8 @@ public class SearchPagesTests : ClientContext
         return (IRenderedComponent<IComponent>)cut;
     }
 
+    // A test waits for a page's first search before it acts, so no answer to an earlier search
+    // can land after its own.
     private static void WaitForSummary(IRenderedComponent<IComponent> cut, string expected) =>
         cut.WaitForAssertion(() => Assert.Equal(expected, Summary(cut)), Wait);
 
@@ -64,6 +66,7 @@ public class SearchPagesTests : ClientContext
     public async Task BillsAndLawsNarrowByDocumentTypeIntoTheAddress()
     {
         var cut = RenderAt<BillsAndLawsSearch>("/bills-and-laws?Tab=All");
+        WaitForSummary(cut, "Displaying 1-6 of 6");
 
         await cut.InvokeAsync(() => cut.Find($"#{cut.FindAll("label.form-check-label").First(l => l.TextContent == "Local").GetAttribute("for")}").Change(true));
         await Submit(cut);
@@ -138,8 +141,9 @@ public class SearchPagesTests : ClientContext
         // As a browser does, focusing a result's link once no result is on the page throws.
         JSInterop.SetupVoid("Blazor._internal.domWrapper.focus", _ => cut.FindAll("table tbody tr").Count == 0)
             .SetException(new JSException("Unable to focus an invalid element."));
-        cut = RenderAt<PapersSearch>("/papers?Tab=All");
-        await Submit(cut);
+        // A filter in the address makes the panel's first pass one search, which no later one
+        // can outrun.
+        cut = RenderAt<PapersSearch>("/papers?Tab=All&From=2020-01-01");
         WaitForSummary(cut, "Displaying 1-10 of 12");
         await Click(cut, "[data-test-ref=ViewAll]", "View all");
         WaitForSummary(cut, "Displaying 1-12 of 12");
@@ -155,6 +159,7 @@ public class SearchPagesTests : ClientContext
     public async Task HansardSearchesByKeyword()
     {
         var cut = RenderAt<HansardSearch>("/hansard");
+        WaitForSummary(cut, "Displaying 1-3 of 3");
 
         await Change(cut, "[data-test-ref=KeywordFilter]", "omnibus");
         await Submit(cut);
@@ -205,7 +210,6 @@ public class SearchPagesTests : ClientContext
     public async Task DocumentSetPagesAndViewsAll()
     {
         var cut = RenderAt<Documents>("/documents/Papers", p => p.Add(x => x.Set, "Papers"));
-        await Submit(cut);
         WaitForSummary(cut, "Displaying 1-10 of 12");
 
         await Click(cut, ".page-link", "2");
